@@ -1,0 +1,52 @@
+using UnityEngine;
+using game_utils;
+using utils;
+
+/// <summary>
+/// Летучая мишны.
+/// 
+/// </summary>
+public class BatBoss : UI_HeadlthObject
+{
+	// Use this for initialization
+	void Start()
+	{
+		countMoney = Constans.MONEY_BAT_BOSS.getVal();
+		animator = GetComponent<Animator> ();
+		rb2D = GetComponent<Rigidbody2D> ();
+		translatedKinematik = GetComponent<TranslatedKinematik> ();
+		setMaxHealth(Constans.HP_BAT_BOSS);
+		init ();
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+
+	}
+
+	// Call when       end animation "dead".
+	public void onDeadEndAnimation()
+	{
+		// stop animations
+		animator.enabled = false;
+
+		// remove target colider
+		PlayerController pc = Utils.GameObjectFindByName("Player").GetComponent<PlayerController>();
+		// The player object carries either PlayerController or ggArher; whichever is present drops
+		// this boss from its target list.
+		if (pc != null)
+		{
+			pc.removeTarget(GetComponent<healthObject>());
+		}
+		else
+		{
+			ggArher ggArher = Utils.GameObjectFindByName("Player").GetComponent<ggArher>();
+			ggArher.removeTarget(GetComponent<healthObject>());
+		}
+
+		// own destroy;
+        Destroy(gameObject);
+
+	}
+}

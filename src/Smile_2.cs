@@ -1,0 +1,48 @@
+using UnityEngine;
+using game_utils;
+
+
+/// <summary>
+/// Same as Smile_1, but with the Smile_2 money and HP constants.
+/// </summary>
+public class Smile_2 : UI_HeadlthObject
+{
+
+     void Start()
+     {
+         countMoney = Constans.MONEY_SMILE_2.getVal();
+         animator = GetComponent<Animator>();
+         rb2D = GetComponent<Rigidbody2D>();
+
+         translatedKinematik = GetComponent<TranslatedKinematik>();
+         setMaxHealth(Constans.HP_SMILE_2);
+         init();
+
+     }
+
+     // Update is called once per frame
+     void Update()
+     {
+
+     }
+
+     public void onDeadEndAnimation()
+     {
+         animator.enabled = false;
+         // The player carries either PlayerController or ggArher; the dead slime is removed from
+         // whichever one has it.
+         PlayerController pc = utils.Utils.GameObjectFindByName("Player").GetComponent<PlayerController>();
+         if (pc)
+             pc.removeTarget(GetComponent<healthObject>());
+         else {
+             ggArher pca = utils.Utils.GameObjectFindByName("Player").GetComponent<ggArher>();
+             pca.removeTarget(GetComponent<healthObject>());
+         }
+
+         // The object stays alive for 1000 time units after the animation, then is destroyed.
+         GameUtils.getTimeManager().createTimer(1000, () =>
+         {
+             Destroy(gameObject);
+         });
+     }
+}
