@@ -69,7 +69,7 @@ public class BossChost : UI_HeadlthObject
 			// Each action runs RESPAWN, then START, then SPEED, then falls back to IDLE.
 			if (currentStateMove == StateMove.RESPAWN && currentTime <= 0.0f)
 			{
-				this.currentRespawnPoint = UnityEngine.Random.Range(0, RespawnPoints.Length - 1);
+				this.currentRespawnPoint = UnityEngine.Random.Range(0, RespawnPoints.Length);
 				changeStateMove(StateMove.START);
 			}
 
@@ -113,7 +113,7 @@ public class BossChost : UI_HeadlthObject
 
 			if (currentStateMove == StateMove.RESPAWN && currentTime <= 0.0f)
 			{
-				this.currentRespawnPoint = UnityEngine.Random.Range(0, RespawnPoints.Length - 1);
+				this.currentRespawnPoint = UnityEngine.Random.Range(0, RespawnPoints.Length);
 				changeStateMove(StateMove.START);
 			}
 
@@ -175,7 +175,7 @@ public class BossChost : UI_HeadlthObject
 		{			
 			if (currentStateMove == StateMove.RESPAWN && currentTime <= 0.0f)
 			{
-				this.currentRespawnPoint = UnityEngine.Random.Range(0, RespawnPoints.Length - 1);
+				this.currentRespawnPoint = UnityEngine.Random.Range(0, RespawnPoints.Length);
 				changeStateMove(StateMove.START);
 			}
 

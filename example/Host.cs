@@ -1,0 +1,140 @@
+// The start: plays Unity's part for the game's scripts. It builds the scenes, feeds input typed on standard input,
+// runs frames and shows objects.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Host
+{
+	static bool ready;
+
+	public static void Main()
+	{
+		Start();
+		string line;
+		while ((line = Console.ReadLine()) != null)
+			Run(line);
+	}
+
+	// Registers the scenes and prefabs, then opens the main menu.
+	public static void Start(string scene = "mainMenu")
+	{
+		if (!ready)
+		{
+			Engine.sceneBuilder = Scenes.build;
+			Engine.Building(Prefabs.register);
+			ready = true;
+		}
+		Time.timeScale = 1;
+		Input.Reset();
+		Engine.Load(scene);
+	}
+
+	// Runs one typed command.
+	public static void Run(string line)
+	{
+		int hash = line.IndexOf('#');
+		var w = (hash >= 0 ? line.Substring(0, hash) : line).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return;
+		float f(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
+		try
+		{
+			switch (w[0])
+			{
+				case "load": Engine.Load(w[1]); break;
+				case "frames": frames(int.Parse(w[1])); break;
+				case "click": click(w[1]); break;
+				case "send": find(w[1]).SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
+				case "key": Input.Set(w[1], w[2] == "down"); break;
+				case "axis": Input.SetAxis(w[1], f(2)); break;
+				case "mouse":
+					Input.mousePosition = new Vector3(f(1), f(2), 0);
+					if (w[3] != "move") Input.Set("mouse0", w[3] == "down");
+					break;
+				case "touch": Input.SetTouch(new Vector2(f(1), f(2)), w[3] == "down"); break;
+				case "show": Console.WriteLine(show(find(w[1]))); break;
+				default: Console.WriteLine("unknown command: " + w[0]); break;
+			}
+		}
+		catch (Exception e)
+		{
+			Console.WriteLine("cannot run: " + line.Trim() + " (" + (e.InnerException ?? e).Message + ")");
+		}
+	}
+
+	public static GameObject find(string path)
+	{
+		var go = utils.Utils.GameObjectFindByName(path);
+		if (go == null) Console.WriteLine("no object " + path);
+		return go;
+	}
+
+	static void click(string path)
+	{
+		var b = find(path).GetComponent<Button>();
+		if (b.isActiveAndEnabled && b.interactable) b.onClick.Invoke();
+		else Console.WriteLine(path + " is not clickable");
+	}
+
+	// The clips' events: an Animator bool that stays on for a while ends its clip with this message.
+	static readonly (string param, string message)[] clips =
+	{
+		("isAttack", "onAttackEndAnimation"), ("isShoot", "onShootEndAnimation"), ("isDead", "onDeadEndAnimation"),
+		("isDeff", "onDeffEndAnimation"), ("next", "onEndAnim"), ("play", "OnAnimationEnd"),
+	};
+	const int clipFrames = 10;
+	static readonly Dictionary<(Animator, string), int> playing = new Dictionary<(Animator, string), int>();
+
+	public static void frames(int n)
+	{
+		for (int i = 0; i < n; i++)
+		{
+			Engine.Frame();
+			foreach (var a in UnityEngine.Object.FindObjectsOfType<Animator>())
+				foreach (var (param, message) in clips)
+				{
+					if (!a.GetBool(param)) { playing.Remove((a, param)); continue; }
+					playing.TryGetValue((a, param), out int t);
+					playing[(a, param)] = ++t;
+					if (t == clipFrames) a.gameObject.SendMessage(message);
+				}
+		}
+	}
+
+	// Name, active state, position, then each component's public state.
+	public static string show(GameObject go)
+	{
+		var s = $"{go.name} active={go.activeInHierarchy} position={go.transform.position}";
+		foreach (var c in go.GetComponents<Component>())
+		{
+			if (c is Transform) continue;
+			var parts = new List<string>();
+			foreach (var fi in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+				parts.Add(fi.Name + "=" + value(fi.GetValue(c)));
+			foreach (var m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+				if ((m.Name.StartsWith("get") || m.Name.StartsWith("is") || m.Name.StartsWith("Is")) && m.GetParameters().Length == 0
+					&& (m.ReturnType.IsPrimitive || m.ReturnType == typeof(string)) && !m.IsSpecialName)
+					parts.Add(m.Name + "()=" + value(m.Invoke(c, null)));
+			if (c is Slider sl) parts.Add("value=" + value(sl.value));
+			if (c is AudioSource au) parts.Add("isPlaying=" + au.isPlaying + " lastPlayed=" + value(au.lastPlayed));
+			if (c is Animator an) parts.AddRange(an.Parameters.Select(p => p.Key + "=" + value(p.Value)));
+			s += "\n  " + c.GetType().Name + ": " + string.Join(" ", parts);
+		}
+		return s;
+	}
+
+	static string value(object v) => v switch
+	{
+		null => "null",
+		UnityEngine.Object o => o ? o.name : "null",
+		LayerMask m => m.value.ToString(),
+		string str => "\"" + str + "\"",
+		float x => x.ToString("0.##", CultureInfo.InvariantCulture),
+		System.Collections.ICollection c => "[" + c.Count + "]",
+		_ => Convert.ToString(v, CultureInfo.InvariantCulture),
+	};
+}
