@@ -100,7 +100,10 @@ public static class Host
 					if (!a.GetBool(param)) { playing.Remove((a, param)); continue; }
 					playing.TryGetValue((a, param), out int t);
 					playing[(a, param)] = ++t;
-					if (t == clipFrames) a.gameObject.SendMessage(message);
+					if (t != clipFrames) continue;
+					a.gameObject.SendMessage(message);
+					// a clip whose event reset its bool plays again when the bool is set again
+					if (!a.GetBool(param)) playing.Remove((a, param));
 				}
 		}
 	}

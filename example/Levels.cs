@@ -61,6 +61,7 @@ public static partial class Scenes
 		trigger("attackTrigger", 0.6f, 0, 0.8f, 1, hero.transform).AddComponent<AttackTrigger>();
 		trigger("colide", 0, 0, 1.2f, 1.2f, hero.transform).AddComponent<ggColide>();
 		hud(can);
+		obj("muzik_p", null, 0, 0, typeof(AudioSource)); // the level's music, set by the settings panel
 		var data = obj("level_data").AddComponent<level_data>();
 		var dlgs = obj("Canvas", data.transform);
 		hidden(obj("dlg_win", dlgs.transform));
@@ -175,6 +176,8 @@ public static partial class Scenes
 	static void chost()
 	{
 		var b = creature<BossChost>("chost", null, 6, 3);
+		b.GetComponent<BoxCollider2D>().isTrigger = true;
+		b.gameObject.layer = 0; // a ghost: its trigger meets the hero, who ignores the Enemy layer
 		b.pause = false;
 		b.door = bossDoor().gameObject;
 		b.RespawnPoints = new[] { mark("p1", null, 2, 3), mark("p2", null, 10, 3), mark("p3", null, 2, 1), mark("p4", null, 10, 1) };

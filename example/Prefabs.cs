@@ -110,7 +110,7 @@ public static class Prefabs
 
 		projectile<StrelaEvent>("bolts/strela", RigidbodyType2D.Dynamic);
 		projectile<AxeEvent>("bolts/axe", RigidbodyType2D.Dynamic);
-		var child = body(obj("chostChild"), RigidbodyType2D.Kinematic, 0.4f, 0.4f, true, Enemy);
+		var child = body(obj("chostChild"), RigidbodyType2D.Kinematic, 0.4f, 0.4f, true, 0);
 		child.AddComponent<ChostChildEvent>();
 		reg("bolts/chostChild", child);
 

@@ -88,7 +88,7 @@ public static class Constans
 	public const int HP_BOSS_CHOST = 20;
 	public const int MONEY_BOSS_CHOST = 30;
 	public static readonly RandomVal DAMAGE_BOSS_CHOST = new RandomVal(-1, -1);
-	public const float SPEED_BOSS_CHOST = 4f;
+	public const float SPEED_BOSS_CHOST = 6f;
 	public const float TIME_TO_BOSS_CHOST_CHILD = 0.5f;
 	public static readonly RandomVal DAMAGE_BOSS_CHOST_CHILD = new RandomVal(-1, -1);
 	public const float TIME_LIVE_BOSS_CHOST_CHILD = 4f;
