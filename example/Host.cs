@@ -105,6 +105,7 @@ public static class Host
 					// a clip whose event reset its bool plays again when the bool is set again
 					if (!a.GetBool(param)) playing.Remove((a, param));
 				}
+			foreach (var key in playing.Keys.Where(k => !k.Item1).ToList()) playing.Remove(key);
 		}
 	}
 

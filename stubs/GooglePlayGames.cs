@@ -62,17 +62,11 @@ namespace GooglePlayGames
 		}
 	}
 
+	// A player's profile; Multiplayer.Player only builds it.
 	public class PlayGamesUserProfile
 	{
-		public string userName { get; }
-		public string id { get; }
-		public string AvatarURL { get; }
-
 		public PlayGamesUserProfile(string displayName, string playerId, string avatarUrl)
 		{
-			userName = displayName;
-			id = playerId;
-			AvatarURL = avatarUrl;
 		}
 	}
 }

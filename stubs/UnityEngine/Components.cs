@@ -20,7 +20,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) => parameters[name] = value;
 		public int GetInteger(string name) => get<int>(name);
 		public void SetInteger(string name, int value) => parameters[name] = value;
-		public void SetTrigger(string name) => parameters[name] = true;
 		public IEnumerable<KeyValuePair<string, object>> Parameters => parameters;
 	}
 

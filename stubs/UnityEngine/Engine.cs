@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static Action<string> sceneBuilder;
 		public static string sceneName = "";
 		public static readonly List<string> sceneNames = new List<string>();
-		public static int frameCount;
 
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -43,7 +42,6 @@ namespace UnityEngine
 		// One frame of 0.02 s.
 		public static void Frame()
 		{
-			frameCount++;
 			Time.deltaTime = 0.02f * Time.timeScale;
 			Time.time += Time.deltaTime;
 			foreach (var b in behaviours()) if (!b.started && b.isActiveAndEnabled) { b.started = true; call(b, "Start"); }
@@ -168,7 +166,7 @@ namespace UnityEngine
 		static GameObject cloneTree(GameObject src, Dictionary<Object, Object> map)
 		{
 			var tr = (Transform)Activator.CreateInstance(src.transform.GetType(), true);
-			var go = new GameObject(true, tr) { name = src.name, layer = src.layer, tag = src.tag, activeSelfValue = src.activeSelfValue };
+			var go = new GameObject(true, tr) { name = src.name, layer = src.layer, activeSelfValue = src.activeSelfValue };
 			sceneObjects.Add(go);
 			map[src] = go;
 			map[src.transform] = tr;

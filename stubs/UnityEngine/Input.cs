@@ -45,7 +45,6 @@ namespace UnityEngine
 		}
 
 		public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0;
-		public static float GetAxisRaw(string name) => GetAxis(name);
 		public static bool GetButton(string name) => held.Contains(name);
 		public static bool GetButtonDown(string name) => down.Contains(name);
 		public static bool GetButtonUp(string name) => up.Contains(name);
@@ -57,7 +56,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int b) => up.Contains("mouse" + b);
 		public static int touchCount => touchList.Count;
 		public static Touch[] touches => touchList.ToArray();
-		public static Touch GetTouch(int i) => touchList[i];
 
 		public static void Reset()
 		{

@@ -170,8 +170,6 @@ namespace UnityEngine
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
 		public Vector2 size => new Vector2(width, height);
-		public Vector2 position => new Vector2(x, y);
-		public Vector2 center => new Vector2(x + width / 2, y + height / 2);
 	}
 
 	public struct Color
@@ -180,7 +178,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 
-		public static Color white => new Color(1, 1, 1, 1);
 
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}

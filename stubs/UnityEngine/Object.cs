@@ -29,7 +29,6 @@ namespace UnityEngine
 
 		// Takes effect at the end of the frame.
 		public static void Destroy(Object obj) { if (obj) Engine.pendingDestroy.Add(obj); }
-		public static void DestroyImmediate(Object obj) { if (obj) Engine.destroyNow(obj); }
 
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -48,15 +47,8 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object => (T)Engine.instantiate(original, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 			=> (T)Engine.instantiate(original, position, rotation);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			var o = (T)Engine.instantiate(original, null, null);
-			Engine.goOf(o).transform.SetParent(parent, false);
-			return o;
-		}
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 			=> Engine.instantiate(original, position, rotation);
-		public static void DontDestroyOnLoad(Object obj) { var go = Engine.goOf(obj); if (go) go.keepOnLoad = true; }
 	}
 
 	public sealed class GameObject : Object
@@ -66,7 +58,6 @@ namespace UnityEngine
 		internal bool isAsset;
 		internal bool keepOnLoad;
 		public int layer;
-		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
 		public GameObject() : this("New Game Object") { }
@@ -88,7 +79,6 @@ namespace UnityEngine
 			components.Add(tr);
 		}
 
-		public GameObject gameObject => this;
 		public bool activeSelf => activeSelfValue;
 		public bool activeInHierarchy => activeSelfValue && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		[Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
@@ -137,7 +127,8 @@ namespace UnityEngine
 				object arg = value;
 				if (ps.Length == 1 && value is string s && ps[0].ParameterType != typeof(string))
 					arg = Convert.ChangeType(s, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
-				m.Invoke(c, ps.Length == 0 ? null : new[] { arg });
+				try { m.Invoke(c, ps.Length == 0 ? null : new[] { arg }); }
+				catch (TargetInvocationException e) { Debug.LogError(c.GetType().Name + "." + methodName + ": " + e.InnerException); }
 			}
 		}
 
@@ -155,7 +146,6 @@ namespace UnityEngine
 		public GameObject gameObject { get => go; internal set => go = value; }
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
-		public string tag => go.tag;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 		public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -179,7 +169,6 @@ namespace UnityEngine
 			if (routine.MoveNext()) coroutines.Add(routine);
 			return new Coroutine();
 		}
-		public void StopAllCoroutines() => coroutines.Clear();
 	}
 
 	public class Coroutine { }
@@ -205,7 +194,6 @@ namespace UnityEngine
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-		public Transform root => parentValue == null ? this : parentValue.root;
 
 		// Finds a child by name or "a/b" path, active or not.
 		public Transform Find(string path)
@@ -235,9 +223,6 @@ namespace UnityEngine
 			set => localRotationValue = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotationValue.eulerAngles; set => localRotationValue = Quaternion.Euler(value); }
-		public Vector3 right => rotation * new Vector3(1, 0, 0);
-		public Vector3 up => rotation * new Vector3(0, 1, 0);
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -246,7 +231,6 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
 		public void Rotate(Vector3 eulers) => localRotationValue = localRotationValue * Quaternion.Euler(eulers);
-		public void Translate(Vector3 d) => position += d;
 	}
 
 	public class RectTransform : Transform

@@ -21,9 +21,6 @@ namespace UnityEngine
 		public RigidbodyType2D bodyType;
 		public float gravityScale = 1;
 		public float mass = 1;
-		public float angularVelocity;
-		public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-		public Vector2 position { get => transform.position; set => transform.position = value; }
 
 		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
@@ -32,7 +29,6 @@ namespace UnityEngine
 		}
 		public void AddRelativeForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 			=> AddForce(transform.rotation * (Vector3)force, mode);
-		public void MovePosition(Vector2 p) => transform.position = new Vector3(p.x, p.y, transform.position.z);
 	}
 
 	public abstract class Collider2D : Behaviour
@@ -87,13 +83,11 @@ namespace UnityEngine
 	public struct JointMotor2D
 	{
 		public float motorSpeed;
-		public float maxMotorTorque;
 	}
 
 	public class WheelJoint2D : Behaviour
 	{
 		public JointMotor2D motor;
-		public bool useMotor = true;
 	}
 
 	public static class Physics2D

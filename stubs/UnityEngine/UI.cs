@@ -34,7 +34,6 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction a) => listeners.Add(a);
-		public void RemoveAllListeners() => listeners.Clear();
 		public void Invoke()
 		{
 			foreach (var c in persistentCalls.ToArray()) c.invoke(null);
@@ -71,7 +70,6 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1;
 	}
 
 	public class Selectable : MonoBehaviour
