@@ -226,7 +226,9 @@ public class PlayerController : healthObject {
 			_mass_heart[i-1] = Utils.GameObjectFindByName("health_" + i.ToString());
 		}
 
+		// the health left at the end of the last level comes along
 		setMaxHealth(GameData.getMaxXP());
+		health = GameData.getXP();
 		updateUIHealth();
 		updateUIMoney();
 		updateUIStrels();

@@ -201,11 +201,13 @@ public class MenuTests : GameTest, IDisposable
 		hero.addHealth(-2);
 		GameData.killEnemy(4);
 		GameData.levelWin(true);
-		Assert.Equal(3, GameData.getXP());
+		Assert.Equal(1, GameData.getXP());
 		GameData.newGame();
 		Assert.Equal((0, 3, 0, 10), (GameData.getLevelCurr(), GameData.getMaxXP(), GameData.getMoney(), GameData.getCountStrels()));
 		GameData.loadData();
 		Assert.Equal((1, 5, 95, 12), (GameData.getLevelCurr(), GameData.getMaxXP(), GameData.getMoney(), GameData.getCountStrels()));
+		run("load level_2_1", "frames 1");
+		Assert.Equal((1, 5), (get<PlayerController>("Player").getHealth(), get<PlayerController>("Player").getMaxHealth()));
 		got();
 		GameData.killEnemy(1);
 		GameData.addMoneyByAchiv(5);
