@@ -118,7 +118,7 @@ public static class Host
 			if (c is Transform) continue;
 			var parts = new List<string>();
 			foreach (var fi in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-				parts.Add(fi.Name + "=" + value(fi.GetValue(c)));
+				if (!typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(fi.FieldType)) parts.Add(fi.Name + "=" + value(fi.GetValue(c)));
 			foreach (var m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
 				if ((m.Name.StartsWith("get") || m.Name.StartsWith("is") || m.Name.StartsWith("Is")) && m.GetParameters().Length == 0
 					&& (m.ReturnType.IsPrimitive || m.ReturnType == typeof(string)) && !m.IsSpecialName)

@@ -41,7 +41,7 @@ public static partial class Scenes
 		for (int i = 1; i <= 10; i++) obj("health_" + i, can.transform, 0, 0, typeof(Image));
 		text("tCountMoney", can.transform, "");
 		text("tCountStrels", can.transform, "");
-		var cam = obj("Main Camera", null, 0, 0);
+		var cam = obj("Camera", null, 0, 0);
 		cam.AddComponent<Camera>();
 		cam.AddComponent<CameraFollow2D>();
 		solid("ground", 40, -0.5f, 120, 1);
@@ -120,9 +120,9 @@ public static partial class Scenes
 		var door = with<Door>(trigger("leverDoor", 26, 0.5f));
 		door.treeLever = true;
 		(door.leve_1, door.leve_2, door.leve_3) = (levers[0], levers[1], levers[2]);
-		var platform = body(obj("platform", null, 28, 1), RigidbodyType2D.Kinematic, 2, 0.3f, false, Ground).AddComponent<TranslatedKinematik>();
+		var platform = body(obj("platform", null, 28, 1.5f), RigidbodyType2D.Kinematic, 2, 0.3f, false, Ground).AddComponent<TranslatedKinematik>();
 		platform.isStartByLever = true;
-		(platform.startPoint, platform.targetPoint) = (mark("from", null, 28, 1), mark("to", null, 28, 4));
+		(platform.startPoint, platform.targetPoint) = (mark("from", null, 28, 1.5f), mark("to", null, 28, 4));
 		var spikes = trigger("spikes", 30, 0.25f, 1, 0.5f);
 		spikes.AddComponent<spike>();
 		with<SpikeAnim>(spikes);

@@ -11,9 +11,11 @@ public static class Prefabs
 	public static Sprite blank = new Sprite("blank", new Rect(0, 0, 64, 64), 32);
 
 	static GameObject reg(string path, GameObject go) { Resources.Register(path, go); return go; }
+	// A prefab object named as the last part of its path.
+	static GameObject named(string path) => obj(path.Substring(path.LastIndexOf('/') + 1));
 
 	// A prefab that plays a one-shot clip and removes itself at its end.
-	static GameObject effect(string path) => reg(path, fx(obj(path)));
+	static GameObject effect(string path) => reg(path, fx(named(path)));
 	public static GameObject fx(GameObject go)
 	{
 		go.AddComponent<Animator>().SetBool("play", true);
@@ -42,7 +44,7 @@ public static class Prefabs
 
 	static void projectile<T>(string path, RigidbodyType2D type) where T : MonoBehaviour
 	{
-		var go = body(obj(path), type, 0.5f, 0.1f, true, Arrow);
+		var go = body(named(path), type, 0.5f, 0.1f, true, Arrow);
 		var p = go.AddComponent<T>();
 		var check = obj("groundCheck", go.transform, 0.25f, 0).transform;
 		typeof(T).GetField("groundCheck")?.SetValue(p, check);
@@ -52,7 +54,7 @@ public static class Prefabs
 
 	static void pickup<T>(string path, string ui) where T : Component
 	{
-		var go = body(obj(path), RigidbodyType2D.Dynamic, 0.3f, 0.3f, false, Pickup);
+		var go = body(named(path), RigidbodyType2D.Dynamic, 0.3f, 0.3f, false, Pickup);
 		go.AddComponent<T>();
 		reg(path, go);
 		var icon = obj(ui, null, 0, 0, typeof(RectTransform));

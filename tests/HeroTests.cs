@@ -257,9 +257,9 @@ public class HeroTests : GameTest
 	{
 		run("load arher", "frames 1", "axis Horizontal -1", "frames 10");
 		Assert.True(pos("Player").x < -0.4f);
-		bool face = get<CameraFollow2D>("Main Camera").faceLeft;
+		bool face = get<CameraFollow2D>("Camera").faceLeft;
 		run("axis Horizontal 1", "frames 10");
-		Assert.NotEqual(face, get<CameraFollow2D>("Main Camera").faceLeft);
+		Assert.NotEqual(face, get<CameraFollow2D>("Camera").faceLeft);
 		run("axis Horizontal 0", "key Space down", "frames 5", "key Space up", "frames 5");
 		Assert.True(pos("Player").y > 1);
 		at(7, 1.5f);

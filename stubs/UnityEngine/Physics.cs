@@ -144,7 +144,8 @@ namespace UnityEngine
 			rb.transform.position += d;
 			if (!own.Any(o => solid.Any(s => !before.Contains(s) && o.overlaps(s)))) return;
 			rb.transform.position -= d;
-			if (x) rb.velocity = new Vector2(0, rb.velocity.y); else rb.velocity = new Vector2(rb.velocity.x, 0);
+			// Resting on something slows the slide (friction).
+			if (x) rb.velocity = new Vector2(0, rb.velocity.y); else rb.velocity = new Vector2(d.y < 0 ? rb.velocity.x * 0.8f : rb.velocity.x, 0);
 		}
 
 		static void send((Collider2D a, Collider2D b) p, string msg)
