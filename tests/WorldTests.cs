@@ -272,9 +272,9 @@ public class WorldTests : GameTest
 		var platform = find("platform").transform;
 		heroAt(20);
 		run("frames 50");
-		Assert.Equal(1f, platform.position.y);
+		Assert.Equal(1.5f, platform.position.y);
 		run("send Canvas action", "frames 25");
-		Assert.True(platform.position.y > 1.3f);
+		Assert.True(platform.position.y > 1.8f);
 		foreach (var x in new[] { 22, 24 }) { heroAt(x); run("send Canvas action"); }
 		run("frames 2");
 		Assert.False(get<SpriteRenderer>("leverDoor").enabled || open("leverDoor"));
