@@ -133,18 +133,17 @@ namespace UnityEngine
 			foreach (Transform child in go.transform) makeAsset(child.gameObject);
 		}
 
+		// Active objects only; a path "a/b" starts at a root object.
 		internal static GameObject findInScene(string path)
 		{
 			var parts = path.Split(new[] { '/' }, 2);
+			if (parts.Length == 1) return sceneObjects.FirstOrDefault(g => g.name == path && g.activeInHierarchy);
 			foreach (var go in sceneObjects.ToArray())
 			{
 				if (go.transform.parent != null || go.name != parts[0]) continue;
-				if (parts.Length == 1) return go;
 				var t = go.transform.Find(parts[1]);
-				if (t != null) return t.gameObject;
+				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
-			if (parts.Length == 1)
-				return sceneObjects.FirstOrDefault(g => g.name == path && g.activeInHierarchy);
 			return null;
 		}
 
@@ -263,7 +262,7 @@ namespace UnityEngine
 	{
 		internal string scene;
 		float progressValue;
-		bool activated;
+		internal bool activated;
 		public bool allowSceneActivation = true;
 		public float progress => progressValue;
 		public bool isDone => activated;
@@ -306,11 +305,7 @@ namespace UnityEngine.SceneManagement
 		// Loads at the end of the frame, like Unity.
 		public static void LoadScene(string name)
 		{
-			Engine.pendingLoad = new AsyncOperation(name) { allowSceneActivation = true };
-			Engine.pendingLoad.advance();
-			Engine.pendingLoad.advance();
-			Engine.pendingLoad.advance();
-			Engine.pendingLoad.advance();
+			Engine.pendingLoad = new AsyncOperation(name) { activated = true };
 		}
 		public static AsyncOperation LoadSceneAsync(string name) => Engine.pendingLoad = new AsyncOperation(name);
 		public static Scene GetActiveScene() => new Scene();

@@ -132,12 +132,7 @@ namespace UnityEngine
 			}
 		}
 
-		// Active objects only; a path "a/b" starts at a root object.
-		public static GameObject Find(string name)
-		{
-			var go = Engine.findInScene(name);
-			return go != null && go.activeInHierarchy ? go : null;
-		}
+		public static GameObject Find(string name) => Engine.findInScene(name);
 	}
 
 	public class Component : Object

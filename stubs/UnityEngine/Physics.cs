@@ -128,8 +128,9 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider2D a = all[i], b = all[j];
-					if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject) continue;
-					if (a.attachedRigidbody == null && b.attachedRigidbody == null || !collide(a, b)) continue;
+					// Colliders of one body don't meet, as in Unity.
+					Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					if (!(a.isTrigger || b.isTrigger) || ra == rb || !collide(a, b)) continue;
 					if (a.overlaps(b)) now.Add((a, b));
 				}
 			foreach (var p in now) send(p, touching.Contains(p) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
