@@ -16,7 +16,7 @@ namespace UnityEngine
 		internal static AsyncOperation pendingLoad;
 		public static Action<string> sceneBuilder;
 		public static string sceneName = "";
-		public static readonly List<string> sceneNames = new List<string>();
+		internal static readonly List<string> sceneNames = new List<string>();
 
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -43,7 +43,6 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.deltaTime = 0.02f * Time.timeScale;
-			Time.time += Time.deltaTime;
 			foreach (var b in behaviours()) if (!b.started && b.isActiveAndEnabled) { b.started = true; call(b, "Start"); }
 			if (Time.timeScale > 0)
 			{
@@ -240,7 +239,6 @@ namespace UnityEngine
 		public static float deltaTime = 0.02f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1;
-		public static float time;
 	}
 
 	public static class Resources
