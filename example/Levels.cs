@@ -24,7 +24,8 @@ public static partial class Scenes
 		return go;
 	}
 
-	static T with<T>(GameObject go) where T : Component
+	// A scripted object with its sprite, animator and sound.
+	public static T with<T>(GameObject go) where T : Component
 	{
 		go.AddComponent<SpriteRenderer>().sprite = blank;
 		go.AddComponent<Animator>();

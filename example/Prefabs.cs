@@ -35,11 +35,7 @@ public static class Prefabs
 
 	public static T creature<T>(string name, Transform parent, float x, float y) where T : Component
 	{
-		var go = body(obj(name, parent, x, y), RigidbodyType2D.Kinematic, 0.8f, 0.8f, false, Enemy);
-		go.AddComponent<SpriteRenderer>().sprite = blank;
-		go.AddComponent<Animator>();
-		go.AddComponent<AudioSource>();
-		return go.AddComponent<T>();
+		return with<T>(body(obj(name, parent, x, y), RigidbodyType2D.Kinematic, 0.8f, 0.8f, false, Enemy));
 	}
 
 	static void projectile<T>(string path, RigidbodyType2D type) where T : MonoBehaviour

@@ -87,9 +87,14 @@ namespace UnityEngine
 		{
 			if (c.destroyed || !c.gameObject.activeInHierarchy) return;
 			var m = findMethod(c.GetType(), method);
-			if (m == null) return;
-			try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
-			catch (TargetInvocationException e) { Debug.LogError(c.GetType().Name + "." + method + ": " + e.InnerException); }
+			if (m != null) invoke(c, m, arg);
+		}
+
+		// Calls a script's method with its argument, if it takes one; an exception is logged, as Unity does.
+		internal static void invoke(object target, MethodInfo m, object arg)
+		{
+			try { m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+			catch (TargetInvocationException e) { Debug.LogError(target.GetType().Name + "." + m.Name + ": " + e.InnerException); }
 		}
 
 		internal static void awake(Component c)

@@ -127,8 +127,7 @@ namespace UnityEngine
 				object arg = value;
 				if (ps.Length == 1 && value is string s && ps[0].ParameterType != typeof(string))
 					arg = Convert.ChangeType(s, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
-				try { m.Invoke(c, ps.Length == 0 ? null : new[] { arg }); }
-				catch (TargetInvocationException e) { Debug.LogError(c.GetType().Name + "." + methodName + ": " + e.InnerException); }
+				Engine.invoke(c, m, arg);
 			}
 		}
 

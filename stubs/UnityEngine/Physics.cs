@@ -45,10 +45,8 @@ namespace UnityEngine
 
 		internal bool overlaps(Collider2D o)
 		{
-			if (this is CircleCollider2D a && o is CircleCollider2D b)
-				return (a.center - b.center).magnitude < a.worldRadius + b.worldRadius;
-			if (o is CircleCollider2D c) return c.overlapsBox(center, halfSize);
-			if (this is CircleCollider2D d) return d.overlapsBox(o.center, o.halfSize);
+			if (this is CircleCollider2D a) return o.overlapsCircle(a.center, a.worldRadius);
+			if (o is CircleCollider2D b) return overlapsCircle(b.center, b.worldRadius);
 			Vector2 dc = center - o.center, hs = halfSize + o.halfSize;
 			return Mathf.Abs(dc.x) < hs.x && Mathf.Abs(dc.y) < hs.y;
 		}
@@ -72,12 +70,6 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		internal float worldRadius { get { var s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)); } }
 		internal override Vector2 halfSize => new Vector2(worldRadius, worldRadius);
-		internal bool overlapsBox(Vector2 c, Vector2 h)
-		{
-			Vector2 d = center - c;
-			var nearest = new Vector2(Mathf.Clamp(d.x, -h.x, h.x), Mathf.Clamp(d.y, -h.y, h.y));
-			return (d - nearest).magnitude < worldRadius;
-		}
 	}
 
 	public struct JointMotor2D

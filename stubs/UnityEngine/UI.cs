@@ -18,8 +18,7 @@ namespace UnityEngine.Events
 		internal void invoke(object arg)
 		{
 			if (!target) return;
-			var m = Engine.findMethod(target.GetType(), method);
-			m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { argument ?? arg });
+			Engine.invoke(target, Engine.findMethod(target.GetType(), method), argument ?? arg);
 		}
 	}
 
