@@ -5,7 +5,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Host
@@ -41,14 +44,16 @@ public static class Host
 		var w = (hash >= 0 ? line.Substring(0, hash) : line).Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return;
 		float f(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
+		string rest(int i) => string.Join(" ", w.Skip(i));
 		try
 		{
 			switch (w[0])
 			{
 				case "load": Engine.Load(w[1]); break;
 				case "frames": frames(int.Parse(w[1])); break;
-				case "click": click(w[1]); break;
-				case "send": find(w[1]).SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
+				case "click": click(rest(1)); break;
+				case "send": find(w[1]).SendMessage(w[2], w.Length > 3 ? rest(3) : null); break;
+				case "set": set(find(w[1]), w[2], rest(3)); break;
 				case "key": Input.Set(w[1], w[2] == "down"); break;
 				case "axis": Input.SetAxis(w[1], f(2)); break;
 				case "mouse":
@@ -56,7 +61,12 @@ public static class Host
 					if (w[3] != "move") Input.Set("mouse0", w[3] == "down");
 					break;
 				case "touch": Input.SetTouch(new Vector2(f(1), f(2)), w[3] == "down"); break;
-				case "show": Console.WriteLine(show(find(w[1]))); break;
+				case "show": Console.WriteLine(show(find(rest(1)))); break;
+				case "ad": Advertisement.showResult = Enum.Parse<ShowResult>(w[1], true); break;
+				case "signin": // signed out, so that the next sign-in has this outcome
+					GooglePlayGames.PlayGamesPlatform.signInFails = w[1] == "fail";
+					GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+					break;
 				default: Console.WriteLine("unknown command: " + w[0]); break;
 			}
 		}
@@ -68,9 +78,39 @@ public static class Host
 
 	public static GameObject find(string path)
 	{
-		var go = utils.Utils.GameObjectFindByName(path);
+		var go = path.Contains('[') ? nth(path) : utils.Utils.GameObjectFindByName(path);
 		if (go == null) Console.WriteLine("no object " + path);
 		return go;
+	}
+
+	// A path from a root whose parts may end in [N]: the Nth object of that name under its parent (1-based).
+	static GameObject nth(string path)
+	{
+		IEnumerable<Transform> under = SceneManager.GetActiveScene().GetRootGameObjects().Select(g => g.transform);
+		Transform t = null;
+		foreach (var part in path.Split('/'))
+		{
+			var m = Regex.Match(part, @"^(.*)\[(\d+)\]$");
+			string name = m.Success ? m.Groups[1].Value : part;
+			t = under.Where(c => c.name == name).Skip(m.Success ? int.Parse(m.Groups[2].Value) - 1 : 0).FirstOrDefault();
+			if (t == null) return null;
+			under = t.Cast<Transform>();
+		}
+		return t.gameObject;
+	}
+
+	// As the Inspector in Play mode: a public field of one of the object's components, set to a number, true/false, an enum value or a text.
+	static void set(GameObject go, string field, string value)
+	{
+		foreach (var c in go.GetComponents<Component>())
+		{
+			var fi = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.Instance);
+			if (fi == null) continue;
+			var t = fi.FieldType;
+			fi.SetValue(c, t.IsEnum ? Enum.Parse(t, value) : t == typeof(string) ? value : Convert.ChangeType(value, t, CultureInfo.InvariantCulture));
+			return;
+		}
+		Console.WriteLine("no field " + field);
 	}
 
 	static void click(string path)

@@ -124,6 +124,7 @@ public static partial class Scenes
 		var platform = body(obj("platform", null, 28, 1.5f), RigidbodyType2D.Kinematic, 2, 0.3f, false, Ground).AddComponent<TranslatedKinematik>();
 		platform.isStartByLever = true;
 		(platform.startPoint, platform.targetPoint) = (mark("from", null, 28, 1.5f), mark("to", null, 28, 4));
+		solid("ledge", 30, 3.5f, 2, 0.5f); // reached from the platform at its top
 		var spikes = trigger("spikes", 30, 0.25f, 1, 0.5f);
 		spikes.AddComponent<spike>();
 		with<SpikeAnim>(spikes);
@@ -145,8 +146,9 @@ public static partial class Scenes
 		grave.textCount = utils.Utils.GameObjectFindByName("tGrave");
 		grave.enemys = new[] { (GameObject)Resources.Load("perfabs/smile_1") };
 		(grave.count, grave.countEnemyByOneTime) = (3, 2);
-		trigger("trap", 78, 0.5f).AddComponent<StatToDinam>().actionObject = body(obj("stone", null, 78, 4), RigidbodyType2D.Dynamic, 1, 1, false, 0);
-		obj("box", null, 80, 0.5f).AddComponent<SaveStateObject>();
+		var stone = body(obj("stone", null, 78, 4), RigidbodyType2D.Dynamic, 1, 1, false, 0);
+		stone.AddComponent<SaveStateObject>();
+		trigger("trap", 78, 0.5f).AddComponent<StatToDinam>().actionObject = stone;
 		obj("ambient", null, 0, 0, typeof(AudioSource)).AddComponent<SoundBase>();
 	}
 

@@ -12,7 +12,7 @@ public static class Prefabs
 
 	static GameObject reg(string path, GameObject go) { Resources.Register(path, go); return go; }
 	// A prefab object named as the last part of its path.
-	static GameObject named(string path) => obj(path.Substring(path.LastIndexOf('/') + 1));
+	static GameObject named(string path, params Type[] components) => obj(path.Substring(path.LastIndexOf('/') + 1), null, 0, 0, components);
 
 	// A prefab that plays a one-shot clip and removes itself at its end.
 	static GameObject effect(string path) => reg(path, fx(named(path)));
@@ -53,7 +53,7 @@ public static class Prefabs
 		var go = body(named(path), RigidbodyType2D.Dynamic, 0.3f, 0.3f, false, Pickup);
 		go.AddComponent<T>();
 		reg(path, go);
-		var icon = obj(ui, null, 0, 0, typeof(RectTransform));
+		var icon = named(ui, typeof(RectTransform));
 		icon.AddComponent<Image>();
 		icon.AddComponent<ObjectUI>();
 		reg(ui, icon);

@@ -94,7 +94,7 @@ public static partial class Scenes
 		l.bgWin = obj("bgWin", can.transform, 0, 0, typeof(Image));
 		l.levelNext = button("levelNext", can.transform, null, l, "levelSelectStart").gameObject;
 		l.btnLoad = button("btnLoad", can.transform, null, l, "loadLevel", "").gameObject;
-		l.btnBack = button("btnBack", can.transform, "Назад", null, null).gameObject;
+		l.btnBack = button("btnBack", can.transform, "Назад", l, "loadLevel", "mainMenu").gameObject;
 		l.tProgress = hidden(text("tProgress", can.transform, "").gameObject);
 		l.imgError = obj("imgError", can.transform);
 		button("btnOk", l.imgError.transform, null, l, "btnOkError");

@@ -33,7 +33,7 @@ public class BatEye : UI_HeadlthObject
 
 		// remove target colider
 		PlayerController pc = Utils.GameObjectFindByName("Player").GetComponent<PlayerController>();
-		// The player object carries either PlayerController or ggArher; whichever is present drops
+		// The player object carries PlayerController, ggArher or ggArher_2; whichever is present drops
 		// this bat from its target list.
 		if (pc != null)
 		{
@@ -42,7 +42,8 @@ public class BatEye : UI_HeadlthObject
 		else
 		{
 			ggArher ggArher = Utils.GameObjectFindByName("Player").GetComponent<ggArher>();
-			ggArher.removeTarget(GetComponent<healthObject>());
+			if (ggArher != null) ggArher.removeTarget(GetComponent<healthObject>());
+			else Utils.GameObjectFindByName("Player").GetComponent<ggArher_2>().removeTarget(GetComponent<healthObject>());
 		}
 
 		// own destroy;

@@ -420,7 +420,8 @@ public class Ciklop : UI_HeadlthObject
 		else
 		{
 			ggArher ggArher = Utils.GameObjectFindByName("Player").GetComponent<ggArher>();
-			ggArher.removeTarget(GetComponent<healthObject>());
+			if (ggArher != null) ggArher.removeTarget(GetComponent<healthObject>());
+			else Utils.GameObjectFindByName("Player").GetComponent<ggArher_2>().removeTarget(GetComponent<healthObject>());
 		}
 
 		Object prefab = Resources.Load(KILL_PERFAB_NAME);

@@ -189,6 +189,7 @@ public class GameData
         mLevelC = 0;
 
         maxXP = Constans.HR_HERO;
+        xp = Constans.HR_HERO;
   
         countMoney = 0;
 

@@ -109,9 +109,12 @@ public class PlayerController : healthObject {
 	}
 
 	/// <summary>
-	/// Opens the first touched OpenObject; with none, a melee attack.
+	/// Opens the first touched OpenObject; with none, a melee attack. A dead hero does neither.
 	/// </summary>
 	public void action(){
+		if (isDead())
+			return;
+
 		for(int i=0;i<colide.collidedObject.Count;i++){
 			GameObject obj = (GameObject)colide.collidedObject[i];
 			// picked-up objects are destroyed but stay in the list
@@ -166,9 +169,12 @@ public class PlayerController : healthObject {
 	}
 
 	/// <summary>
-	/// Full health, the motor revived, and the hero placed at its checkpoint (or where it started).
+	/// Full health, the motor revived, and the hero placed at its checkpoint (or where it started);
+	/// the level's saved objects (a fallen trap stone) are put back.
 	/// </summary>
 	public void reLive(){
+		foreach (SaveStateObject s in FindObjectsOfType<SaveStateObject>())
+			s.restart();
 		setMaxHealth(getMaxHealth());
 		motor.Revive();
 		transform.position = currentCheckPoint != null ? currentCheckPoint.transform.position : startPosition;

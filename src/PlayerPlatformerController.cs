@@ -36,7 +36,7 @@ public class PlayerPlatformerController : PhysicsObject
         }
 
         // Flips when the input points against the facing, with shellRadius as the threshold.
-        bool flipSprite = (spriteRenderer.flipX ? (move.x > shellRadius) : (move.x < shellRadius));
+        bool flipSprite = (spriteRenderer.flipX ? (move.x > shellRadius) : (move.x < -shellRadius));
         if (flipSprite)
         {
             spriteRenderer.flipX = !spriteRenderer.flipX;

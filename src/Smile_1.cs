@@ -29,7 +29,7 @@ public class Smile_1 : UI_HeadlthObject
      public void onDeadEndAnimation()
      {
          animator.enabled = false;
-         // The player carries either PlayerController or ggArher; the dead slime is removed from
+         // The player carries PlayerController, ggArher or ggArher_2; the dead slime is removed from
          // whichever one has it.
          PlayerController pc = utils.Utils.GameObjectFindByName("Player").GetComponent<PlayerController>();
          if (pc)
@@ -37,7 +37,8 @@ public class Smile_1 : UI_HeadlthObject
          else
          {
              ggArher pca = utils.Utils.GameObjectFindByName("Player").GetComponent<ggArher>();
-             pca.removeTarget(GetComponent<healthObject>());
+             if (pca != null) pca.removeTarget(GetComponent<healthObject>());
+             else utils.Utils.GameObjectFindByName("Player").GetComponent<ggArher_2>().removeTarget(GetComponent<healthObject>());
          }
 
          // The object stays alive for 1000 time units after the animation, then is destroyed.

@@ -50,10 +50,11 @@ public class StrelaEvent : MonoBehaviour
             return;
         }
         //Наносим урон
+        bool alive = !hp.isDead();
         hp.addHealth(Constans.DAMAGE_STRELA.getVal());
 
         // A kill is counted only when this hit brings health to zero or below.
-        if (hp.getHealth() <= 0)
+        if (alive && hp.getHealth() <= 0)
         {
             GameData.killEnemy(1);
         }

@@ -454,8 +454,8 @@ public class ggArher : healthObject {
 		theScale.x *= -1;
 		transform.localScale = theScale;
 
-		// The camera is told which way the hero faces.
-		GameUtils.getCamera().GetComponent<CameraFollow2D>().faceLeft = !fasingRight;
+		// The camera is told which way the hero faces (fasingRight is true while he faces left).
+		GameUtils.getCamera().GetComponent<CameraFollow2D>().faceLeft = fasingRight;
 		return;
 	}
 

@@ -56,7 +56,7 @@ public class ggColide : MonoBehaviour
         if (m != null)
         {
             // Coins go to the PlayerController on the object named "Player" when it has one;
-            // otherwise they go to ggArher on the parent.
+            // otherwise they go to ggArher or ggArher_2 on the parent.
             PlayerController pc = Utils.GameObjectFindByName("Player").GetComponent<PlayerController>();
             if (pc != null)
             {
@@ -68,6 +68,10 @@ public class ggColide : MonoBehaviour
                 if (f != null)
                 {
                     f.addMoney(m.count);
+                }
+                else
+                {
+                    parent.GetComponent<ggArher_2>().addMoney(m.count);
                 }
             }
             ObjectGenerator.createMoneyUI(m.transform.position);
@@ -88,7 +92,10 @@ public class ggColide : MonoBehaviour
             else
             {
                 ggArher f = parent.GetComponent<ggArher>();
-                f.addStrels(Constans.COUNT_STRELS_CHEST.getVal());
+                if (f != null)
+                    f.addStrels(Constans.COUNT_STRELS_CHEST.getVal());
+                else
+                    parent.GetComponent<ggArher_2>().addStrels(Constans.COUNT_STRELS_CHEST.getVal());
             }
             ObjectGenerator.createStrelsUI(s.transform.position);
             Destroy(go);

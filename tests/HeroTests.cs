@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
@@ -92,6 +91,7 @@ public class HeroTests : GameTest
 		Assert.Equal(1, Time.timeScale);
 		run("click Canvas/menuGo", "click Canvas/menu/btnMainMenu", "frames 1");
 		Assert.NotNull(get<mainMenuEvent>("Canvas"));
+		Assert.False(on("Canvas/menu/btnContinue"));
 		Assert.Equal(1, Time.timeScale);
 	}
 
@@ -128,11 +128,9 @@ public class HeroTests : GameTest
 		Assert.False(motor.IsKill());
 		run("frames 60");
 		pc.addHealth(-3);
-		Advertisement.showResult = ShowResult.Skipped;
-		run("frames 1", "click Canvas/dlgDeathPro/btnDeathADS", "frames 1");
-		Assert.True(motor.IsKill());
-		Advertisement.showResult = ShowResult.Finished;
-		run("click Canvas/dlgDeathPro/btnDeathADS", "frames 1");
+		run("ad skipped", "frames 1", "click Canvas/dlgDeathPro/btnDeathADS", "frames 1");
+		Assert.True(motor.IsKill() && on("Canvas/dlgDeathPro"));
+		run("ad finished", "click Canvas/dlgDeathPro/btnDeathADS", "frames 1");
 		Assert.False(on("Canvas/dlgDeathPro"));
 		Assert.Equal(3, pc.getHealth());
 		Assert.Equal(-100, pc.countMoney);
@@ -150,10 +148,9 @@ public class HeroTests : GameTest
 		System.Console.SetOut(log);
 		run("click Canvas/dlgGoPro/btnFull", "click Canvas/dlgGoPro/btnSell");
 		System.Console.SetOut(o);
-		Assert.Contains("evilDungeonsPro", log.ToString());
+		Assert.Contains("Application.OpenURL https://play.google.com/store/apps/", log.ToString());
 		Assert.False(GameData.ProVer);
-		get<UILevel>("Canvas").debug_Win = true;
-		run("frames 1");
+		run("set Canvas debug_Win true", "frames 1");
 		Assert.Equal(1, GameData.getLevelCurr());
 		Assert.Equal("levelSelect", Engine.sceneName);
 	}
@@ -175,6 +172,12 @@ public class HeroTests : GameTest
 		Assert.True(smile.isDead());
 		Assert.Empty(Object.FindObjectsOfType<timeToLive>());
 		Assert.Equal(3, pc.getHealth());
+		var slime = get<Smile_2>("smile_2");
+		at(41.9f);
+		pc.addHealth(-3);
+		run("send Canvas action", "frames 11");
+		Assert.False(get<Animator>("Player").GetBool("isAttack"));
+		Assert.Equal(4, slime.getHealth());
 	}
 
 	[Fact]
@@ -202,7 +205,7 @@ public class HeroTests : GameTest
 		run("send Canvas right", "frames 25");
 		Assert.Equal(1, pc.countMoney);
 		Assert.Equal("- 1", text("tCountMoney"));
-		var icon = Object.FindObjectOfType<ObjectUI>();
+		var icon = find("moneyUI(Clone)");
 		float y = icon.transform.position.y;
 		run("frames 35");
 		Assert.True(icon == null);
@@ -239,17 +242,13 @@ public class HeroTests : GameTest
 	}
 
 	[Fact]
-	public void LevelDialogsAndSavedObjectRestart()
+	public void LevelDialogsWinAndLose()
 	{
 		run("send level_data level_start", "send level_data level_win");
 		Assert.True(on("level_data/Canvas/dlg_win"));
 		Assert.False(get<level_data>("level_data").level_started());
 		run("send level_data level_over");
 		Assert.True(on("level_data/Canvas/dlg_esc"));
-		find("box").transform.position = new Vector3(90, 3, 0);
-		run("send box restart");
-		Assert.Equal(new Vector3(80, 0.5f, 0), pos("box"));
-		Assert.False(on("box"));
 	}
 
 	[Fact]
@@ -257,9 +256,10 @@ public class HeroTests : GameTest
 	{
 		run("load arher", "frames 1", "axis Horizontal -1", "frames 10");
 		Assert.True(pos("Player").x < -0.4f);
-		bool face = get<CameraFollow2D>("Camera").faceLeft;
+		Assert.True(get<CameraFollow2D>("Camera").faceLeft);
+		Assert.True(pos("Camera").x < pos("Player").x);
 		run("axis Horizontal 1", "frames 10");
-		Assert.NotEqual(face, get<CameraFollow2D>("Camera").faceLeft);
+		Assert.False(get<CameraFollow2D>("Camera").faceLeft);
 		run("axis Horizontal 0", "key Space down", "frames 5", "key Space up", "frames 5");
 		Assert.True(pos("Player").y > 1);
 		at(7, 1.5f);
@@ -310,17 +310,36 @@ public class HeroTests : GameTest
 		run("mouse 700 270 down", "frames 60");
 		Assert.Equal(1, a.naprStrela);
 		Assert.InRange(a.angleStrela, 0, 30);
+		run("mouse 700 270 up", "frames 11", "axis Horizontal -1", "frames 10", "axis Horizontal 0");
+		var shot = Object.FindObjectsOfType<StrelaEvent>().Length;
+		run("mouse 700 270 down", "frames 10", "mouse 700 270 up", "frames 11");
+		Assert.True(Object.FindObjectsOfType<StrelaEvent>()[shot].GetComponent<Rigidbody2D>().velocity.x < 0);
+	}
+
+	[Fact]
+	public void SwingArcherTakesPickupsAndDropsDeadTargets()
+	{
+		run("load arher_2", "frames 1", "axis Horizontal 1", "frames 60", "axis Horizontal 0");
+		var a = get<ggArher_2>("Player");
+		Assert.Equal((1, "- 1"), (a.getMoney(), text("tCountMoney")));
+		Assert.InRange(a.getStrels(), 33, 35);
+		Assert.Null(find("arrows"));
+		get<Bat>("bat").addHealth(-2);
+		run("frames 70");
+		Assert.Null(find("bat"));
 	}
 
 	[Fact]
 	public void PhysicsHeroRunsJumpsHopsAndFlips()
 	{
-		run("load platformer", "frames 1", "axis Horizontal -1", "frames 10");
+		run("load platformer", "frames 1");
+		Assert.False(get<SpriteRenderer>("Player").flipX);
+		run("axis Horizontal -1", "frames 10");
 		Assert.True(pos("Player").x < -1);
 		Assert.True(get<SpriteRenderer>("Player").flipX);
 		run("axis Horizontal 1", "frames 10");
+		run("axis Horizontal 0", "frames 2");
 		Assert.False(get<SpriteRenderer>("Player").flipX);
-		run("axis Horizontal 0");
 		float jump = peak("key Jump down", "frames 20", "key Jump up");
 		float hop = peak("key Jump down", "frames 3", "key Jump up");
 		Assert.True(jump > 2 && hop < jump - 0.5f, jump + " " + hop);

@@ -191,6 +191,20 @@ public class MenuTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void WonLevelOpensTheNextLevelButtonAndTheMapLeadsBack()
+	{
+		run("click Canvas/menu/btnNewGame", "frames 6", "click Canvas/levelNext", "click " + Pages + "containerButton/levelButton(Clone)", "frames 6",
+			"send Canvas right", "frames 40", "send Canvas rightStop", "set Canvas debug_Win true", "frames 5");
+		Assert.Equal("levelSelect", scene);
+		Assert.True(active("Canvas/bgLevel"));
+		Assert.Equal("1", text(Shop + "tMoney"));
+		run("click Canvas/levelNext", "click " + Pages + "containerButton/levelButton(Clone)[2]", "frames 6");
+		Assert.Equal("level_2_1", scene);
+		run("load levelSelect", "click Canvas/btnBack", "frames 6");
+		Assert.Equal("mainMenu", scene);
+	}
+
+	[Fact]
 	public void SaveRoundTripSurvivesNewRun()
 	{
 		PlayGamesPlatform.Activate();
@@ -203,7 +217,7 @@ public class MenuTests : GameTest, IDisposable
 		GameData.levelWin(true);
 		Assert.Equal(1, GameData.getXP());
 		GameData.newGame();
-		Assert.Equal((0, 3, 0, 10), (GameData.getLevelCurr(), GameData.getMaxXP(), GameData.getMoney(), GameData.getCountStrels()));
+		Assert.Equal((0, 3, 3, 0, 10), (GameData.getLevelCurr(), GameData.getXP(), GameData.getMaxXP(), GameData.getMoney(), GameData.getCountStrels()));
 		GameData.loadData();
 		Assert.Equal((1, 5, 95, 12), (GameData.getLevelCurr(), GameData.getMaxXP(), GameData.getMoney(), GameData.getCountStrels()));
 		run("load level_2_1", "frames 1");
@@ -251,22 +265,21 @@ public class MenuTests : GameTest, IDisposable
 		Assert.True(GameData.isADS());
 		Billing.setBoughtForTests(GameData.kProductIDSubscription, true);
 		Assert.False(GameData.isADS());
-		run("load mainMenu", "frames 1");
-		Assert.False(active("Canvas/menu/btnContinue"));
+		GameData.saveData();
+		run("load mainMenu", "click Canvas/menu/btnContinue", "frames 6");
+		Assert.Equal("mainMenu", scene);
 	}
 
 	[Fact]
 	public void SignInFailureShowsErrorAndRetriesOnDemand()
 	{
 		const string error = "Гугл аутентификация не прошла!!!";
-		PlayGamesPlatform.signInFails = true;
 		Application.quitRequested = false;
-		run("frames 1");
+		run("signin fail", "load mainMenu", "frames 1");
 		Assert.Equal(error, text("Canvas/tERROR"));
 		run("click Canvas/menu/btnScores");
 		Assert.Equal(error, text("Canvas/tERROR"));
-		PlayGamesPlatform.signInFails = false;
-		run("click Canvas/menu/btnAchiv");
+		run("signin ok", "click Canvas/menu/btnAchiv");
 		Assert.Equal("", text("Canvas/tERROR"));
 		Assert.True(Social.localUser.authenticated);
 		run("click Canvas/menu/btnExit");

@@ -10,9 +10,7 @@ public abstract class GameTest
 	protected GameTest(string scene = "mainMenu")
 	{
 		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("ed::xp", Constans.HR_HERO);
 		GameData.loadData();
-		PlayerPrefs.DeleteAll();
 		GameData.newGame();
 		GameData.ProVer = false;
 		GameData.WinDemo = false;

@@ -70,18 +70,36 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void SkeletonFacesAndShootsTheHeroInRange()
+	public void SkeletonFacesAndShootsTheHeroInRangeAndHits()
+	{
+		run("frames 1");
+		var s = find("skelet");
+		heroAt(56);
+		at(s, 58.5f);
+		var shots = new HashSet<StrelaEvent>();
+		for (int i = 0; i < 300; i++)
+		{
+			run("frames 1");
+			float side = Mathf.Sign(hero.transform.position.x - s.transform.position.x);
+			foreach (var a in Object.FindObjectsOfType<StrelaEvent>().Where(shots.Add))
+				Assert.True(side == s.transform.localScale.x && side == Mathf.Sign(a.GetComponent<Rigidbody2D>().velocity.x));
+			Assert.DoesNotContain(shots, a => a && a.GetComponent<Rigidbody2D>().bodyType == RigidbodyType2D.Static);
+		}
+		Assert.True(shots.Count > 0 && pc.getHealth() < 3);
+	}
+
+	[Fact]
+	public void SkeletonLosesAHeroWhoLeavesDuringTheDraw()
 	{
 		run("frames 1");
 		var s = find("skelet");
 		heroAt(56);
 		at(s, 58.5f);
 		for (int i = 0; i < 300 && !s.GetComponent<Animator>().GetBool("isAttack"); i++) run("frames 1");
-		float side = Mathf.Sign(hero.transform.position.x - s.transform.position.x);
-		Assert.Equal(side, s.transform.localScale.x);
+		heroAt(45);
 		run("frames 10");
-		var arrow = Object.FindObjectOfType<StrelaEvent>();
-		Assert.Equal(side, Mathf.Sign(arrow.GetComponent<Rigidbody2D>().velocity.x));
+		Assert.Null(Object.FindObjectOfType<StrelaEvent>());
+		Assert.NotEqual(0, s.GetComponent<Rigidbody2D>().velocity.x);
 	}
 
 	[Fact]
@@ -90,23 +108,21 @@ public class WorldTests : GameTest
 		run("load level_5_2");
 		var c = find("ciklop");
 		var wheel = find("ciklop/down").GetComponent<WheelJoint2D>();
-		var xs = new HashSet<float>();
 		var axes = new HashSet<AxeEvent>();
 		bool meteor = false, hammer = false, walks = false;
-		for (int i = 0; i < 1500; i++)
+		float x0 = c.transform.position.x, m0 = 0;
+		for (int i = 0; i < 1000; i++)
 		{
 			run("frames 1");
 			float x = c.transform.position.x, m = wheel.motor.motorSpeed;
-			xs.Add(x);
-			walks |= x == 6 && m != 0;
-			Assert.True(x == 6 || m == 0);
+			walks |= m0 != 0 && x != x0 && Mathf.Abs(x - x0) < 0.5f && Mathf.Sign(x - x0) == Mathf.Sign(m0);
+			(x0, m0) = (x, m);
 			foreach (var a in Object.FindObjectsOfType<AxeEvent>().Where(axes.Add))
 			{
 				meteor |= a.transform.position.y == 6;
 				hammer |= a.transform.position == new Vector3(3.5f, 1, 0);
 			}
 		}
-		Assert.Equal(new[] { 3f, 6f, 9f }, xs.OrderBy(x => x));
 		Assert.True(meteor && hammer && walks);
 	}
 
@@ -118,16 +134,16 @@ public class WorldTests : GameTest
 		var wheel = find("ciklop/down").GetComponent<WheelJoint2D>();
 		for (int i = 0; i < 1000 && c.GetComponent<Animator>().GetFloat("speed") != 1; i++) run("frames 1");
 		c.currentTimeIdleState = 1000;
-		float patrol = wheel.motor.motorSpeed;
-		Assert.True(patrol > 0);
-		at(c.gameObject, 13);
-		run("frames 2");
+		float patrol = wheel.motor.motorSpeed, x = c.transform.position.x;
+		run("frames 10");
+		Assert.True(patrol > 0 && c.transform.position.x > x);
+		for (int i = 0; i < 300 && wheel.motor.motorSpeed > 0; i++) run("frames 1");
 		Assert.Equal(-patrol, wheel.motor.motorSpeed);
-		heroAt(10);
-		run("frames 110");
+		Assert.InRange(c.transform.position.x, 12, 13);
+		for (int i = 0; i < 300 && wheel.motor.motorSpeed == -patrol; i++) run("frames 1");
 		Assert.Equal(-2 * patrol, wheel.motor.motorSpeed, 3);
-		heroAt(12);
-		run("frames 15");
+		Assert.InRange(c.transform.position.x, 4, 5);
+		run("frames 40");
 		Assert.True(pc.getHealth() < 3);
 	}
 
@@ -213,8 +229,11 @@ public class WorldTests : GameTest
 		run("frames 20");
 		Assert.True(arrow == null && s.getHealth() == 1);
 		click(s.transform.position);
-		run("frames 20");
+		run("frames 12");
 		Assert.True(s.isDead());
+		click(s.transform.position);
+		run("frames 12");
+		Assert.True(s != null && Object.FindObjectOfType<StrelaEvent>() == null);
 		GameData.saveData();
 		Assert.Equal(1, PlayerPrefs.GetInt("ed::countKillEnemy"));
 	}
@@ -281,6 +300,10 @@ public class WorldTests : GameTest
 		heroAt(22);
 		run("send Canvas action", "frames 2");
 		Assert.True(get<SpriteRenderer>("leverDoor").enabled && open("leverDoor"));
+		at(hero, 28, platform.position.y + 0.7f);
+		for (int i = 0; i < 300 && hero.transform.position.y < 4.3f; i++) run("frames 1");
+		run("send Canvas right", "frames 20", "send Canvas rightStop", "frames 60");
+		Assert.True(hero.transform.position.x > 29 && Mathf.Abs(hero.transform.position.y - 4.25f) < 0.05f, hero.transform.position.ToString());
 	}
 
 	[Fact]
@@ -318,7 +341,8 @@ public class WorldTests : GameTest
 	public void FlierGoesBackAndForthPausingAtTheEnds()
 	{
 		var bat = find("bat").transform;
-		bat.GetComponent<TranslatedKinematik>().timePause = 1;
+		var flier = bat.GetComponent<TranslatedKinematik>();
+		flier.timePause = flier.currTimePause = 1;
 		run("frames 40");
 		Assert.Equal(33f, bat.position.x);
 		run("frames 160");
@@ -339,6 +363,14 @@ public class WorldTests : GameTest
 		ObjectGenerator.createMoney(find("trap").transform.position, 1);
 		run("frames 5");
 		Assert.False(stone.activeSelf);
+		heroAt(78);
+		Assert.True(stone.activeSelf);
+		run("frames 60");
+		Assert.Equal(1.5f, stone.transform.position.y, 1);
+		pc.addHealth(-3);
+		run("frames 1", "click Canvas/dlgDeathPro/btnContinue", "frames 1");
+		Assert.False(stone.activeSelf);
+		Assert.Equal(new Vector3(78, 4, 0), stone.transform.position);
 		heroAt(78);
 		Assert.True(stone.activeSelf);
 	}

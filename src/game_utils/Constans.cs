@@ -68,7 +68,7 @@ public static class Constans
 	public static readonly RandomVal DELTA_SPEED_SKELET_3 = new RandomVal(80, 120);
 	public const float SPEED_AGRO_SKELET_3 = 2f;
 	public const float DIST_VISIBLE_SKELET_3 = 6f;
-	public const float DIST_ATTACK_SKELET_3 = 4f;
+	public const float DIST_ATTACK_SKELET_3 = 2.5f; // its arrow (about 5 units/s) reaches about this far before it falls
 	public const float TIME_TARGET_LOOSE_SKELET_3 = 2f;
 	public const float TIME_ATTACK_SKELET_3 = 1.5f;
 

@@ -42,9 +42,15 @@ namespace game_utils
 
 		void Update()
 		{
-			// It stands while the attack plays and after death.
-			if (isDead() || animator.GetBool("isAttack"))
+			if (isDead())
 				return;
+			// It stands while the attack plays; a hero gone out of sight is lost meanwhile.
+			if (animator.GetBool("isAttack"))
+			{
+				if (!isHeroVisible())
+					targetGO = null;
+				return;
+			}
 
 			timeTargetLoose -= Time.deltaTime;
 			if (timeTargetLoose < 0 && isHeroVisible())
@@ -135,8 +141,10 @@ namespace game_utils
 			PlayerController pc = player.GetComponent<PlayerController>();
 			if (pc != null)
 				pc.removeTarget(this);
-			else
+			else if (player.GetComponent<ggArher>() != null)
 				player.GetComponent<ggArher>().removeTarget(this);
+			else
+				player.GetComponent<ggArher_2>().removeTarget(this);
 
 			Object prefab = Resources.Load(KILL_PERFAB_NAME);
 			if (prefab == null)

@@ -20,7 +20,7 @@ namespace UnityEngine
 
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-		// Destroys every object and loads the scene now (the host's start).
+		// Destroys every object and loads the scene now (the host's start); its scripts get Start before the next input.
 		public static void Load(string name)
 		{
 			foreach (var go in sceneObjects.ToArray()) if (!go.keepOnLoad) destroyNow(go);
@@ -29,6 +29,12 @@ namespace UnityEngine
 			if (!sceneNames.Contains(name)) sceneNames.Add(name);
 			Building(() => sceneBuilder?.Invoke(name));
 			foreach (var go in sceneObjects.ToArray()) if (go.transform.parent == null) awakeTree(go);
+			start();
+		}
+
+		static void start()
+		{
+			foreach (var b in behaviours()) if (!b.started && b.isActiveAndEnabled) { b.started = true; call(b, "Start"); }
 		}
 
 		// Objects made inside build are awoken only after it, as a loaded scene's objects are.
@@ -43,7 +49,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.deltaTime = 0.02f * Time.timeScale;
-			foreach (var b in behaviours()) if (!b.started && b.isActiveAndEnabled) { b.started = true; call(b, "Start"); }
+			start();
 			if (Time.timeScale > 0)
 			{
 				foreach (var b in behaviours()) if (b.started) call(b, "FixedUpdate");

@@ -27,18 +27,23 @@ namespace UnityEngine
 			if (bodyType != RigidbodyType2D.Dynamic) return;
 			velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
 		}
+		// The body of an object or of its nearest parent that has one.
+		internal static Rigidbody2D of(Transform t)
+		{
+			for (; t != null; t = t.parent) { var rb = t.GetComponent<Rigidbody2D>(); if (rb) return rb; }
+			return null;
+		}
+
+		// A 2D body turns about z only.
 		public void AddRelativeForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-			=> AddForce(transform.rotation * (Vector3)force, mode);
+			=> AddForce(Quaternion.Euler(0, 0, transform.eulerAngles.z) * (Vector3)force, mode);
 	}
 
 	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger;
 		public Vector2 offset;
-		public Rigidbody2D attachedRigidbody
-		{
-			get { for (var t = transform; t != null; t = t.parent) { var rb = t.GetComponent<Rigidbody2D>(); if (rb) return rb; } return null; }
-		}
+		public Rigidbody2D attachedRigidbody => Rigidbody2D.of(transform);
 		internal Vector2 center => transform.TransformPoint(offset);
 		internal abstract Vector2 halfSize { get; }
 		internal bool live => !destroyed && enabled && gameObject.activeInHierarchy;
@@ -77,9 +82,11 @@ namespace UnityEngine
 		public float motorSpeed;
 	}
 
+	// The motor (degrees a second) rolls the body it carries along x, as a wheel of radius 1 would.
 	public class WheelJoint2D : Behaviour
 	{
 		public JointMotor2D motor;
+		internal const float radius = 1;
 	}
 
 	public static class Physics2D
@@ -105,13 +112,25 @@ namespace UnityEngine
 		internal static void step(float dt)
 		{
 			var all = colliders();
-			var bodies = Engine.sceneObjects.ToArray().Where(g => g.activeInHierarchy)
-				.Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b && b.bodyType != RigidbodyType2D.Static).ToList();
+			var live = Engine.sceneObjects.ToArray().Where(g => g.activeInHierarchy);
+			foreach (var w in live.Select(g => g.GetComponent<WheelJoint2D>()).Where(w => w && w.enabled))
+			{
+				var body = Rigidbody2D.of(w.transform);
+				if (body) body.velocity = new Vector2(w.motor.motorSpeed * Mathf.Deg2Rad * WheelJoint2D.radius, body.velocity.y);
+			}
+			var bodies = live.Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b && b.bodyType != RigidbodyType2D.Static).ToList();
 			foreach (var rb in bodies)
 			{
 				if (rb.bodyType == RigidbodyType2D.Dynamic) rb.velocity += gravity * rb.gravityScale * dt;
 				var own = all.Where(c => c.attachedRigidbody == rb && !c.isTrigger).ToList();
 				var solid = rb.bodyType == RigidbodyType2D.Dynamic ? all.Where(c => !c.isTrigger && c.attachedRigidbody != rb && own.Any(o => collide(o, c))).ToList() : new List<Collider2D>();
+				// A kinematic body that moved up into a dynamic one puts it back on its top.
+				foreach (var o in own)
+					foreach (var s in solid.Where(s => s.attachedRigidbody && s.attachedRigidbody.bodyType == RigidbodyType2D.Kinematic && s.center.y < o.center.y && o.overlaps(s)))
+					{
+						rb.transform.position += new Vector3(0, s.center.y + s.halfSize.y - (o.center.y - o.halfSize.y) + 0.001f, 0);
+						rb.velocity = new Vector2(rb.velocity.x, Mathf.Max(rb.velocity.y, 0));
+					}
 				move(rb, new Vector3(rb.velocity.x * dt, 0, 0), own, solid, true);
 				move(rb, new Vector3(0, rb.velocity.y * dt, 0), own, solid, false);
 			}
