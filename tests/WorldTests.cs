@@ -70,19 +70,21 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void SkeletonFacesAndShootsTheHeroInRangeAndHits()
+	public void SkeletonFleesSlowerThanAFollowingHeroThenFacesShootsAndHits()
 	{
 		run("frames 1");
 		var s = find("skelet");
-		heroAt(56);
-		at(s, 58.5f);
+		heroAt(44);
+		run("send Canvas right");
 		var shots = new HashSet<StrelaEvent>();
+		bool drew = false;
 		for (int i = 0; i < 300; i++)
 		{
 			run("frames 1");
 			float side = Mathf.Sign(hero.transform.position.x - s.transform.position.x);
+			drew |= s.GetComponent<Animator>().GetBool("isAttack") && side == s.transform.localScale.x && s.GetComponent<Rigidbody2D>().velocity.x == 0;
 			foreach (var a in Object.FindObjectsOfType<StrelaEvent>().Where(shots.Add))
-				Assert.True(side == s.transform.localScale.x && side == Mathf.Sign(a.GetComponent<Rigidbody2D>().velocity.x));
+				Assert.True(drew && side == Mathf.Sign(a.GetComponent<Rigidbody2D>().velocity.x));
 			Assert.DoesNotContain(shots, a => a && a.GetComponent<Rigidbody2D>().bodyType == RigidbodyType2D.Static);
 		}
 		Assert.True(shots.Count > 0 && pc.getHealth() < 3);

@@ -66,7 +66,7 @@ public static class Constans
 	public const int DAMAGE_SKELET_3 = -1;
 	public const float SPEED_SKELET_3 = 1.5f;
 	public static readonly RandomVal DELTA_SPEED_SKELET_3 = new RandomVal(80, 120);
-	public const float SPEED_AGRO_SKELET_3 = 2f;
+	public const float SPEED_AGRO_SKELET_3 = 0.75f; // it backs away slower than the hero walks (3), so a follower comes into its reach
 	public const float DIST_VISIBLE_SKELET_3 = 6f;
 	public const float DIST_ATTACK_SKELET_3 = 2.5f; // its arrow (about 5 units/s) reaches about this far before it falls
 	public const float TIME_TARGET_LOOSE_SKELET_3 = 2f;
