@@ -46,6 +46,7 @@ public class GameData
 	private static int maxXP = Constans.HR_HERO; //hp для прогрузки hp в главное меню - сейв
 
 	private static int mLevelC = 0; //текущий уровень - сейв
+	internal static bool replayLevel = false; // a level already won is played again from the map
 
     internal static bool ProVer=false;
     internal static bool WinDemo = false; //если ложь - нужно показать рекламу
@@ -92,8 +93,9 @@ public class GameData
 		countMoney = hero.countMoney;
 
 		// Incremented before the achievement checks, so mLevelC == 2 means the second level has
-		// just been won.
-		mLevelC++;
+		// just been won. Winning a replayed level leaves the progress as it is.
+		if (!replayLevel)
+			mLevelC++;
 
         //achievments
         if (mLevelC == 2)
@@ -261,7 +263,7 @@ public class GameData
 
         UnityEngine.Debug.Log("countKillEnemy = " + countKillEnemy + " "+ countKillEnemyMele);
 
-        // The returns allow at most one report per call, checked in this order.
+        // The 5th kill can't be the 20th melee kill; the 50th can, so both are reported then.
         if (countKillEnemy == 5)
         {
             getTheAciv(achiv_4);
@@ -270,7 +272,6 @@ public class GameData
         if (countKillEnemy == 50)
         {
             getTheAciv(achiv_5);
-            return;
         }
         if (countKillEnemyMele == 20)
         {

@@ -101,6 +101,7 @@ public class LevelSelectScript : MonoBehaviour
         if (levelNumber == 25) levelName = "level_10_3";
         if (levelNumber == 26) levelName = "level_10_4";
 
+        GameData.replayLevel = levelNumber <= levelCompleted;
         loadLevel(levelName);
     }
 
@@ -321,6 +322,7 @@ public class LevelSelectScript : MonoBehaviour
         if (levelName == string.Empty)
         {
             int levelNumber = levelCompleted + 1;
+            GameData.replayLevel = false;
 
             if (levelNumber == 1) levelName = "level_1_1";
             if (levelNumber == 2) levelName = "level_2_1";

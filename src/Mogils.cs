@@ -50,7 +50,8 @@ public class Mogils : MonoBehaviour
         textCount.GetComponent<Text>().text = currKillmobsCount.ToString() + "/" + count;
 
         // ночинаем спаун
-        if (currCount <= 0)
+        // The door waits until every spawned enemy is dead, not only until the last one is spawned.
+        if (currCount <= 0 && enemyByTime.Count == 0)
         {
             // показываем дверь
             dor.SetActive(true);
@@ -76,7 +77,7 @@ public class Mogils : MonoBehaviour
             // к.в враего в пуле
             currCountEnemyByOneTime = enemyByTime.Count;
             // сколько врагов активных
-            if (currCountEnemyByOneTime < countEnemyByOneTime)
+            if (currCount > 0 && currCountEnemyByOneTime < countEnemyByOneTime)
             {
                 // The timer runs only under the cap; with period 1.0, at most one spawn per
                 // second.

@@ -108,16 +108,16 @@ public class TranslatedKinematik : MonoBehaviour {
 
         if (isFlip)
         {
-            // Sets the scale to exactly ±1, so any other scale on a flipped object is lost.
+            // Sets the x scale to exactly ±1, so any other x scale on a flipped object is lost.
             if (delta.x < 0.0f)
             {
-                Vector2 x = transform.localScale;
+                Vector3 x = transform.localScale;
                 x.x = -1;
                 transform.localScale = x;
             }
             else
             {
-                Vector2 x = transform.localScale;
+                Vector3 x = transform.localScale;
                 x.x = +1;
                 transform.localScale = x;
             }
@@ -127,13 +127,13 @@ public class TranslatedKinematik : MonoBehaviour {
         {
             if (delta.y < 0.0f)
             {
-                Vector2 x = transform.localScale;
+                Vector3 x = transform.localScale;
                 x.y = -1;
                 transform.localScale = x;
             }
             else
             {
-                Vector2 x = transform.localScale;
+                Vector3 x = transform.localScale;
                 x.y = +1;
                 transform.localScale = x;
             }

@@ -561,8 +561,7 @@ public class UILevel : MonoBehaviour {
 
         Time.timeScale = 1;
 
-        // The achievements UI only opens here after a successful sign-in, so a user who is already
-        // signed in does not see it.
+        // Signs in first when needed, then opens the achievements UI.
         if (!Social.localUser.authenticated)
         {
             Social.localUser.Authenticate((bool success) => {
@@ -572,6 +571,10 @@ public class UILevel : MonoBehaviour {
                     return;
                 }
             });
+        }
+        else
+        {
+            Social.ShowAchievementsUI();
         }
     }
 

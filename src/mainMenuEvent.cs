@@ -106,8 +106,8 @@ public class mainMenuEvent : MonoBehaviour
     void Update()
     {
         // After props() hid the menu, it is restored once the properties window is destroyed, and
-        // the language is applied again.
-        if (newGOProp == null && !menuGO.activeSelf)
+        // the language is applied again. The About panel hides the menu too and keeps it hidden.
+        if (newGOProp == null && !menuGO.activeSelf && !menuAbout.activeSelf)
         {
             menuGO.SetActive(true);
             TextManager.translatePage(TextManager.oldLang);

@@ -86,6 +86,13 @@ public class HeroTests : GameTest
 		Assert.False(on("Canvas/menu"));
 		Assert.Equal(1, Time.timeScale);
 		at(1);
+		GooglePlayGames.PlayGamesPlatform.Activate();
+		var log = new StringWriter();
+		var o = System.Console.Out;
+		System.Console.SetOut(log);
+		run("click Canvas/menuGo", "click Canvas/menu/btnAchiv", "click Canvas/menuGo", "click Canvas/menu/btnAchiv");
+		System.Console.SetOut(o);
+		Assert.Equal(2, log.ToString().Split("Play Games achievements").Length - 1);
 		run("click Canvas/menuGo", "click Canvas/menu/btnRestart", "frames 1");
 		Assert.Equal(0, pos("Player").x);
 		Assert.Equal(1, Time.timeScale);

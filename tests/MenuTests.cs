@@ -36,7 +36,7 @@ public class MenuTests : GameTest, IDisposable
 		run("frames 1");
 		Assert.Equal(Application.version, text("Canvas/tVersion"));
 		Assert.False(active("Canvas/menu/btnContinue"));
-		run("click Canvas/menu/btnAbout");
+		run("click Canvas/menu/btnAbout", "frames 1");
 		Assert.True(active("Canvas/menuAbout") && !active("Canvas/menu"));
 		run("click Canvas/menuAbout/btnBack");
 		Assert.True(!active("Canvas/menuAbout") && active("Canvas/menu"));
@@ -198,6 +198,8 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Equal("levelSelect", scene);
 		Assert.True(active("Canvas/bgLevel"));
 		Assert.Equal("1", text(Shop + "tMoney"));
+		run("click Canvas/levelNext", "click " + Pages + "containerButton/levelButton(Clone)", "frames 6", "set Canvas debug_Win true", "frames 5");
+		Assert.Equal(1, GameData.getLevelCurr());
 		run("click Canvas/levelNext", "click " + Pages + "containerButton/levelButton(Clone)[2]", "frames 6");
 		Assert.Equal("level_2_1", scene);
 		run("load levelSelect", "click Canvas/btnBack", "frames 6");
@@ -249,7 +251,7 @@ public class MenuTests : GameTest, IDisposable
 		GameData.killEnemy(1, true);
 		Assert.Equal("10", got());
 		GameData.killEnemy(29);
-		Assert.Equal("5", got());
+		Assert.Equal("10,5", got());
 		GameData.levelWin(false);
 		Assert.Equal(0, GameData.getLevelCurr());
 		var wins = Enumerable.Range(1, 10).Select(i => { GameData.countDamageBuLevel = i == 2 ? 1 : 0; GameData.levelWin(true); return got(); });

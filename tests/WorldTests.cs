@@ -336,7 +336,11 @@ public class WorldTests : GameTest
 		var first = grave.enemyByTime[0];
 		for (int i = 0; i < 5 && !first.isDead(); i++) hit(first.gameObject);
 		run("frames 60");
-		Assert.True(text("tGrave") == "3/3" && find("graveDoor").activeSelf);
+		Assert.True(text("tGrave") == "3/3" && !find("graveDoor").activeSelf);
+		foreach (var e in grave.enemyByTime.ToArray())
+			for (int i = 0; i < 5 && !e.isDead(); i++) hit(e.gameObject);
+		run("frames 2");
+		Assert.True(find("graveDoor").activeSelf);
 	}
 
 	[Fact]
