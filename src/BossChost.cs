@@ -223,7 +223,7 @@ public class BossChost : UI_HeadlthObject
 					cTimeToChild = Constans.TIME_TO_BOSS_CHOST_CHILD;
 
 					Quaternion rot = transform.rotation;
-					GameObject go = ChostChildEvent.Create(transform.position, rot);
+					ChostChildEvent.Create(transform.position, rot);
 				}
 			}
 		}

@@ -378,7 +378,7 @@ public class Ciklop : UI_HeadlthObject
 		else
 		if (currentState == StateClobal.ATTACK_MOLOT)
 		{
-			GameObject molot = Instantiate(this.perfabMolot, deffPosition.GetComponent<Transform>().position, Quaternion.identity);
+			Instantiate(this.perfabMolot, deffPosition.position, Quaternion.identity);
 			playSound(axeClip);
 			
 			currentStateSub = StateSub.IdleEnd;

@@ -251,7 +251,6 @@ public class LevelSelectScript : MonoBehaviour
     /// </summary>
     public void updatePrice()
     {
-        int maxHealth = GameData.getMaxXP();
         prHealth = 0;
         for (int i = 1; i < GameData.getMaxXP(); i++)
         {

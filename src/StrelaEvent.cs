@@ -19,14 +19,13 @@ public class StrelaEvent : MonoBehaviour
     /// </summary>
     public static GameObject Create(Vector3 pos, Quaternion roat)
     {
-        UnityEngine.Object polubPerfab = Resources.Load(PERFAB_NAME);
-        if (polubPerfab == null)
+        UnityEngine.Object prefab = Resources.Load(PERFAB_NAME);
+        if (prefab == null)
         {
             Debug.LogError("Resource \"" + PERFAB_NAME + "\" not loaded");
             return null;
         }
-        GameObject goTask = Instantiate(polubPerfab, pos, roat) as GameObject;
-        return goTask;
+        return Instantiate(prefab, pos, roat) as GameObject;
     }
     void OnTriggerStay2D(Collider2D col)
     {

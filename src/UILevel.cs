@@ -69,8 +69,6 @@ public class UILevel : MonoBehaviour {
             return; 
         }
 
-        PlayerController _pc = utils.Utils.GameObjectFindByName("Player").GetComponent<PlayerController>();
-
         dlgDeathPro.SetActive(true);
     }
 
@@ -295,7 +293,7 @@ public class UILevel : MonoBehaviour {
 
         PlayerController _pc = utils.Utils.GameObjectFindByName("Player").GetComponent<PlayerController>();
 
-        if (_pc != false)
+        if (_pc)
         {
             if (countClick == 2)
             {

@@ -18,7 +18,7 @@ namespace UnityEngine.UI.Extensions
 		{
 			while (transform.childCount < countPart)
 			{
-				GameObject part = Instantiate(transform.GetChild(0).gameObject) as GameObject;
+				GameObject part = Instantiate(transform.GetChild(0).gameObject);
 				part.transform.SetParent(transform, false);
 			}
 			for (int i = 0; i < transform.childCount; i++)

@@ -371,7 +371,7 @@ public class ggArher : healthObject {
 
 			// This timer alternates the alpha between 0.5 and 1 on each tick. The end callback
 			// clears the blink state and restores full opacity.
-			Timer timer_mul = GameUtils.getTimeManager().createTimerMulty(0, 20, 50,null,
+			GameUtils.getTimeManager().createTimerMulty(0, 20, 50,null,
 				delegate() {
 
 				SpriteRenderer sr = GetComponent<SpriteRenderer>();
@@ -640,7 +640,7 @@ public class ggArher : healthObject {
 
 		Quaternion play_rotation = transform.rotation;
 
-		GameObject go_eventStrela =(GameObject) StrelaEvent.Create(transform.position,play_rotation);
+		GameObject go_eventStrela = StrelaEvent.Create(transform.position,play_rotation);
 		Rigidbody2D rb2D = go_eventStrela.GetComponent<Rigidbody2D>();
 		// The force is relative to the arrow's rotation, which is copied from the hero's.
 		rb2D.AddRelativeForce(new Vector2(vecD.x,vecD.y),ForceMode2D.Impulse);

@@ -292,7 +292,7 @@ public class ggArher_2 : healthObject {
 
 			// The timer alternates the alpha between 0.5 and 1, then restores full opacity and
 			// ends the blink state.
-			Timer timer_mul = GameUtils.getTimeManager().createTimerMulty(0, 20, 50,null,
+			GameUtils.getTimeManager().createTimerMulty(0, 20, 50,null,
 				delegate() {
 
 				SpriteRenderer sr = GetComponent<SpriteRenderer>();
@@ -464,7 +464,7 @@ public class ggArher_2 : healthObject {
 		
 		Quaternion play_rotation = transform.rotation;
 
-		GameObject go_eventStrela =(GameObject) StrelaEvent.Create(transform.position,play_rotation);
+		GameObject go_eventStrela = StrelaEvent.Create(transform.position,play_rotation);
 		Rigidbody2D rb2D = go_eventStrela.GetComponent<Rigidbody2D>();
 
 
