@@ -31,19 +31,19 @@ public class BossChost : UI_HeadlthObject
 
 	private void newState() 
 	{
-		// Integer Random.Range excludes the upper bound, so num is 0, 1 or 2 with equal odds. IDLE
+		// Integer Random.Range excludes the upper bound, so rnd is 0, 1 or 2 with equal odds. IDLE
 		// is never picked here.
-		int num = UnityEngine.Random.Range(0, 3);
-		if (num == 0)
+		int rnd = UnityEngine.Random.Range(0, 3);
+		if (rnd == 0)
 		{
 			changeState(StateClobal.ATTACK_FIRST);
 		}
 
-		if (num == 1)
+		if (rnd == 1)
 		{
 			changeState(StateClobal.MOVE);
 		}
-		if (num == 2)
+		if (rnd == 2)
 		{
 			changeState(StateClobal.ATTACK_SIN);
 		}
@@ -340,9 +340,9 @@ public class BossChost : UI_HeadlthObject
 		{
 			// The door opens only after the death animation ends. openKey is cleared before
 			// action() is called.
-			OpenObject component = door.GetComponent<OpenObject>();
-			component.openKey = false;
-			component.action();
+			OpenObject openObject = door.GetComponent<OpenObject>();
+			openObject.openKey = false;
+			openObject.action();
 		}
 
 		// own destroy;

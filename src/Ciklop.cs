@@ -55,7 +55,7 @@ public class Ciklop : UI_HeadlthObject
 
 	private WheelJoint2D wj2DDown;
 	private float timeTargetLoose;
-	private bool fasingRight = false;
+	private bool fasingLeft = false;
 	public float dist;
 
 	public bool pause = true;
@@ -93,16 +93,16 @@ public class Ciklop : UI_HeadlthObject
     {
         // Random.Range gives 0, 1 or 2. If the roll repeats the current state, changeState does
         // nothing. The expired timer then makes Update roll again on the next frame.
-        int num = UnityEngine.Random.Range(0, 3);
-        if(num == 0)
+        int rnd = UnityEngine.Random.Range(0, 3);
+        if(rnd == 0)
         {
             changeState(StateClobal.ATTACK_METEOR);
         }
-        if(num == 1)
+        if(rnd == 1)
         {
             changeState(StateClobal.ATTACK_MOLOT);
         }
-        if (num == 2)
+        if (rnd == 2)
         {
             changeState(StateClobal.IDLE);
         }
@@ -164,8 +164,8 @@ public class Ciklop : UI_HeadlthObject
 
 		// The hit effect spawns on every shield roll, even when the defend animation is already
 		// playing. It is parented to the boss.
-		GameObject asd = (Instantiate(prefab, deffPosition.position, Quaternion.identity) as GameObject);
-		asd.transform.parent = transform;
+		GameObject effect = (Instantiate(prefab, deffPosition.position, Quaternion.identity) as GameObject);
+		effect.transform.parent = transform;
 	
 		if (animator.GetBool("isDeff"))
 			return false;
@@ -195,12 +195,12 @@ public class Ciklop : UI_HeadlthObject
 		{
 			// На право
 			res = 1;
-			fasingRight = false;
+			fasingLeft = false;
 		}
 		else
 		{
 			// На лево
-			fasingRight = true;
+			fasingLeft = true;
 		}
 
 		// decay fasing
@@ -403,9 +403,9 @@ public class Ciklop : UI_HeadlthObject
 		// Открыть двери
         if (door != null)
 		{
-			OpenObject component = door.GetComponent<OpenObject>();
-			component.openKey = false;
-			component.action();
+			OpenObject openObject = door.GetComponent<OpenObject>();
+			openObject.openKey = false;
+			openObject.action();
 		}
 
 		// stop animations
@@ -459,7 +459,7 @@ public class Ciklop : UI_HeadlthObject
 
 	void flipFace()
 	{
-		fasingRight = !fasingRight;
+		fasingLeft = !fasingLeft;
 		Vector2 scale = transform.localScale;
 		// flipFace only negates x. Calling it twice restores the facing.
 		scale.x *= -1;

@@ -59,7 +59,7 @@ public class Skelet_3 : EnemyII
 
          // The sprite is mirrored through localScale.x, so napr must stay at 1 or -1, or the
          // sprite would be stretched.
-         fasingRight = napr == -1;
+         fasingLeft = napr == -1;
 
 
          Vector2 localScale = transform.localScale;
@@ -72,7 +72,7 @@ public class Skelet_3 : EnemyII
      public override void goMove()
      {
          SPEED = Constans.SPEED_SKELET_3 * Constans.DELTA_SPEED_SKELET_3.getVal() / 100;
-         fasingRight = napr == -1;
+         fasingLeft = napr == -1;
 
          Vector2 localScale = transform.localScale;
          localScale.x = napr;
@@ -142,8 +142,8 @@ public class Skelet_3 : EnemyII
 
          playSound(shootClip);
          Quaternion orient = this.wall.rotation;
-         GameObject strelaPerfab = StrelaEvent.Create(this.wall.position, orient);
-         Rigidbody2D rb2D = strelaPerfab.GetComponent<Rigidbody2D>();
+         GameObject strela = StrelaEvent.Create(this.wall.position, orient);
+         Rigidbody2D rb2D = strela.GetComponent<Rigidbody2D>();
          // The force is relative, so it is rotated by the arrow's spawn orientation, which is
          // taken from wall.rotation.
          rb2D.AddRelativeForce(new Vector2(vectForce.x, vectForce.y), ForceMode2D.Impulse);

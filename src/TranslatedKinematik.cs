@@ -111,15 +111,15 @@ public class TranslatedKinematik : MonoBehaviour {
             // Sets the x scale to exactly ±1, so any other x scale on a flipped object is lost.
             if (delta.x < 0.0f)
             {
-                Vector3 x = transform.localScale;
-                x.x = -1;
-                transform.localScale = x;
+                Vector3 scale = transform.localScale;
+                scale.x = -1;
+                transform.localScale = scale;
             }
             else
             {
-                Vector3 x = transform.localScale;
-                x.x = +1;
-                transform.localScale = x;
+                Vector3 scale = transform.localScale;
+                scale.x = +1;
+                transform.localScale = scale;
             }
         }
 
@@ -127,15 +127,15 @@ public class TranslatedKinematik : MonoBehaviour {
         {
             if (delta.y < 0.0f)
             {
-                Vector3 x = transform.localScale;
-                x.y = -1;
-                transform.localScale = x;
+                Vector3 scale = transform.localScale;
+                scale.y = -1;
+                transform.localScale = scale;
             }
             else
             {
-                Vector3 x = transform.localScale;
-                x.y = +1;
-                transform.localScale = x;
+                Vector3 scale = transform.localScale;
+                scale.y = +1;
+                transform.localScale = scale;
             }
         }
     }

@@ -53,7 +53,7 @@ public class ggArher : healthObject {
 
 	private int countStrels;
 	private int countMoney;
-	private bool fasingRight;
+	private bool fasingLeft;
 	private bool isArher = true;
 
 	public GameObject naprObject;
@@ -224,9 +224,9 @@ public class ggArher : healthObject {
 
 		// Same facing rule as flipFace. The hero turns only when the input direction disagrees
 		// with the current facing.
-		if (moveH > 0 && fasingRight)
+		if (moveH > 0 && fasingLeft)
 			flipFace();
-		else if (moveH < 0 && !fasingRight)
+		else if (moveH < 0 && !fasingLeft)
 			flipFace ();
 
 		if (animator != null) {
@@ -302,10 +302,10 @@ public class ggArher : healthObject {
 				{
 					// Turns the hero toward the side of the last aim angle before the shoot
 					// animation starts. The angle itself is updated further down.
-					if(angleStrela>90 && !fasingRight)
+					if(angleStrela>90 && !fasingLeft)
 						flipFace();
 
-					if(angleStrela<90 && fasingRight)
+					if(angleStrela<90 && fasingLeft)
 						flipFace();
 
 					animator.SetBool("isShoot",true);
@@ -449,13 +449,13 @@ public class ggArher : healthObject {
 	}
 
 	void flipFace(){
-		fasingRight = !fasingRight;
+		fasingLeft = !fasingLeft;
 		Vector2 theScale = transform.localScale;
 		theScale.x *= -1;
 		transform.localScale = theScale;
 
-		// The camera is told which way the hero faces (fasingRight is true while he faces left).
-		GameUtils.getCamera().GetComponent<CameraFollow2D>().faceLeft = fasingRight;
+		// The camera is told which way the hero faces.
+		GameUtils.getCamera().GetComponent<CameraFollow2D>().faceLeft = fasingLeft;
 		return;
 	}
 

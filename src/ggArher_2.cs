@@ -19,7 +19,7 @@ public class ggArher_2 : healthObject {
 	private Rigidbody2D rb2D;
 	private Animator animator; 
 
-	private bool fasingRight;
+	private bool fasingLeft;
 	private float moveH;
 
 	private bool grounded = false;
@@ -249,9 +249,9 @@ public class ggArher_2 : healthObject {
 			
 		}
 		
-		if (moveH > 0 && fasingRight)
+		if (moveH > 0 && fasingLeft)
 			flipFace();
-		else if (moveH < 0 && !fasingRight)
+		else if (moveH < 0 && !fasingLeft)
 			flipFace ();
 	
 		if (animator != null) {
@@ -369,7 +369,7 @@ public class ggArher_2 : healthObject {
 	}
 
 	void flipFace(){
-		fasingRight = !fasingRight;
+		fasingLeft = !fasingLeft;
 		Vector2 theScale = transform.localScale;
 		theScale.x *= -1;
 		transform.localScale = theScale;

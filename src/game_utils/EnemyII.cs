@@ -24,7 +24,7 @@ namespace game_utils
 		protected float speedAgro;
 		protected int damage;
 		protected float SPEED;
-		protected bool fasingRight;
+		protected bool fasingLeft;
 		protected GameObject targetGO;
 		protected GameObject player;
 
@@ -100,7 +100,7 @@ namespace game_utils
 		protected int getNaprByTarget()
 		{
 			int res = targetGO.transform.position.x > transform.position.x ? 1 : -1;
-			fasingRight = res == -1;
+			fasingLeft = res == -1;
 			Vector2 scale = transform.localScale;
 			scale.x = res;
 			transform.localScale = scale;
@@ -160,7 +160,7 @@ namespace game_utils
 
 		void flipFace()
 		{
-			fasingRight = !fasingRight;
+			fasingLeft = !fasingLeft;
 			Vector2 scale = transform.localScale;
 			scale.x *= -1;
 			transform.localScale = scale;
