@@ -259,7 +259,7 @@ public class LevelSelectScript : MonoBehaviour
         tPriceHealth.text = prHealth.ToString();
 
         // доступность кнопки стрелы
-        btnStrels.interactable = (GameData.getMoney() >= 50);
+        btnStrels.interactable = (GameData.getMoney() >= prStrels);
         // доступность кнопки жизни
         btnHealth.interactable = (GameData.getMoney() >= prHealth);
         if (btnHealth.interactable)

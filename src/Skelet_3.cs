@@ -133,7 +133,7 @@ public class Skelet_3 : EnemyII
          // gives 60, and the force direction is (sin60, cos60) ≈ (0.87, 0.5).
          angle = -angle2 + 90;
 
-         Vector2 vectForce = new Vector2((float)Math.Sin(angle * Mathf.PI / 180), (float)Math.Cos(angle * Mathf.PI / 180));
+         Vector2 vectForce = new Vector2((float)Math.Sin(angle * Mathf.Deg2Rad), (float)Math.Cos(angle * Mathf.Deg2Rad));
          vectForce.Normalize();
          //Сила стрелы
          float forceStrela = (Constans.FORCE_STRELA+Constans.FORCE_DELTA.getVal()) /3;
