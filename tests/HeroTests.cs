@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -87,12 +86,8 @@ public class HeroTests : GameTest
 		Assert.Equal(1, Time.timeScale);
 		at(1);
 		GooglePlayGames.PlayGamesPlatform.Activate();
-		var log = new StringWriter();
-		var o = System.Console.Out;
-		System.Console.SetOut(log);
-		run("click Canvas/menuGo", "click Canvas/menu/btnAchiv", "click Canvas/menuGo", "click Canvas/menu/btnAchiv");
-		System.Console.SetOut(o);
-		Assert.Equal(2, log.ToString().Split("Play Games achievements").Length - 1);
+		var log = output("click Canvas/menuGo", "click Canvas/menu/btnAchiv", "click Canvas/menuGo", "click Canvas/menu/btnAchiv");
+		Assert.Equal(2, log.Split("Play Games achievements").Length - 1);
 		run("click Canvas/menuGo", "click Canvas/menu/btnRestart", "frames 1");
 		Assert.Equal(0, pos("Player").x);
 		Assert.Equal(1, Time.timeScale);
@@ -150,12 +145,7 @@ public class HeroTests : GameTest
 		GameData.WinDemo = true;
 		run("frames 1");
 		Assert.True(on("Canvas/dlgGoPro"));
-		var log = new StringWriter();
-		var o = System.Console.Out;
-		System.Console.SetOut(log);
-		run("click Canvas/dlgGoPro/btnFull", "click Canvas/dlgGoPro/btnSell");
-		System.Console.SetOut(o);
-		Assert.Contains("Application.OpenURL https://play.google.com/store/apps/", log.ToString());
+		Assert.Contains("Application.OpenURL https://play.google.com/store/apps/", output("click Canvas/dlgGoPro/btnFull", "click Canvas/dlgGoPro/btnSell"));
 		Assert.False(GameData.ProVer);
 		run("set Canvas debug_Win true", "frames 1");
 		Assert.Equal(1, GameData.getLevelCurr());

@@ -24,6 +24,17 @@ public abstract class GameTest
 	}
 
 	protected static void run(params string[] lines) { foreach (var l in lines) Host.Run(l); }
+
+	// What the lines print to the console while they run.
+	protected static string output(params string[] lines)
+	{
+		var log = new System.IO.StringWriter();
+		var console = System.Console.Out;
+		System.Console.SetOut(log);
+		try { run(lines); }
+		finally { System.Console.SetOut(console); }
+		return log.ToString();
+	}
 	protected static GameObject find(string path) => utils.Utils.GameObjectFindByName(path);
 	protected static T get<T>(string path) => find(path).GetComponent<T>();
 	protected static string text(string path) => get<UnityEngine.UI.Text>(path).text;
